@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty scene controller.
+/// </summary>
+public class Map2PlayingSceneController : MonoBehaviour
+{
+
+    void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}

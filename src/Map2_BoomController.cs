@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component.
+/// </summary>
+public class Map2_BoomController : MonoBehaviour
+{
+    
+	void Start () {
+		
+	}
+
+}
