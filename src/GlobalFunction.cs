@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 
 public static class GlobalFunction {
-    private static int[] shopCoinPrice = new int[] { 1000, 3500, 8000, 13000, 40000 };
+    internal static int[] shopCoinPrice = new int[] { 1000, 3500, 8000, 13000, 40000 };
 
     public static void showAds(bool show) {
         if (show) {

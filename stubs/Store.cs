@@ -1,0 +1,37 @@
+// Stand-in for an app-store billing service: every purchase goes unpaid unless the host lets the next one succeed.
+using System;
+
+namespace Store
+{
+    public static class StoreService
+    {
+        private static bool payNextPurchase = false;
+
+        // Host/test only: the product id of the last purchase asked for, or null.
+        public static string lastProductId { get; private set; }
+
+        public static void purchase(string productId, Action<bool> done)
+        {
+            lastProductId = productId;
+            bool paid = payNextPurchase;
+            payNextPurchase = false;
+            if (done != null)
+            {
+                done(paid);
+            }
+        }
+
+        // Host/test only: decides whether the next purchase is paid.
+        public static void payNext(bool paid)
+        {
+            payNextPurchase = paid;
+        }
+
+        // Host/test only: back to unpaid with no purchase asked for.
+        public static void reset()
+        {
+            payNextPurchase = false;
+            lastProductId = null;
+        }
+    }
+}
