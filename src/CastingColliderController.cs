@@ -20,7 +20,7 @@ public class CastingColliderController : MonoBehaviour {
 	void Update(){
 		Vector2 mPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 		Vector2 pos = transform.position;
-		RaycastHit2D hit2D = this.circleHit(mPos, (mPos - pos).magnitude, new string[]{"Goal", "Hunter"});
+		RaycastHit2D hit2D = this.circleHit(mPos - pos, (mPos - pos).magnitude, new string[]{"Goal", "Hunter"});
 		if(hit2D.transform != null)
 			dot2d.position = hit2D.centroid;
 	}

@@ -141,7 +141,7 @@ public class DailyBonusController : MonoBehaviour {
         // Reparented to the canvas so the coins outlive this panel, which is destroyed below.
         panel.SetParent(UniGOFunc.getParent(transform,typeof(Canvas)));
         collectedCoinAnimation(panel,moveFrom,moveTo,1.2f,0.4f,0.7f);
-        Destroy(panel,5);
+        Destroy(panel.gameObject,5);
         Destroy(gameObject);
     }
 }

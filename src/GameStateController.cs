@@ -59,7 +59,7 @@ public class GameStateController : MonoBehaviour {
         gameCompleted = true;
         int starNumber = getCurrentStar();
         int x = coinManager.addedCoin;
-        int y = coinManager.currentCoin;
+        int y = GamePref.getCoin();
         int lineNumber = lineManager.lineCount;
         // Progress is saved before the summary is shown.
         prefUpdate(starNumber, x);

@@ -49,6 +49,7 @@ public class MagnifyController : MonoBehaviour
             // A press that starts on the toggle button must not open the magnifier.
             if (button.rect.Contains(p)) return;
 
+            onUsing = true;
             minicamera.gameObject.SetActive(true);
             image.gameObject.SetActive(true);
         }
@@ -60,11 +61,12 @@ public class MagnifyController : MonoBehaviour
 
         if (Input.GetMouseButtonUp(0))
         {
+            onUsing = false;
             minicamera.gameObject.SetActive(false);
             image.gameObject.SetActive(false);
         }
 
-        // onUsing wins over the mouse handling above, so LineManager can force the view on or off.
+        // onUsing, set by a press above or by LineManager while drawing, decides whether the view shows.
         if (onUsing != minicamera.gameObject.activeSelf)
         {
             minicamera.gameObject.SetActive(onUsing);

@@ -12,8 +12,8 @@ public class Map2P2_LineCalculate : MonoBehaviour
     private static int loadTime = 3000;
     private static int maximumTurns = 15;
     
-    private static string turnKey;
-    private static string timeKey;
+    private static string turnKey = "Map2P2_Turn";
+    private static string timeKey = "Map2P2_Time";
     
     private void Awake()
     {

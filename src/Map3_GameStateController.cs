@@ -97,6 +97,7 @@ public class Map3_GameStateController : MonoBehaviour
 
     private void prefUpdate(int starNumber, int coinNumber)
     {
+        GamePref.addCoin(coinNumber);
         int lastNumberOfStar = Mathf.Max(GamePref.getStarPerLevel(GameGlobalEnviroment.mapID, GameGlobalEnviroment.levelID), 0);
         if (lastNumberOfStar <= starNumber)
         {

@@ -31,15 +31,12 @@ public class ContentPositionChangeCallBack : MonoBehaviour {
         lastPosition = transform.localPosition;
     }
 
-    /// <summary>
-    /// lastPosition is never updated, so every frame after the first move counts as a change until
-    /// callTimes runs out.
-    /// </summary>
     void Update() {
         if (onChange == null) {
             Destroy(this);
         }
         if (lastPosition != transform.localPosition) {
+            lastPosition = transform.localPosition;
             if (onChange != null)
                 onChange.Invoke();
 

@@ -64,6 +64,9 @@ namespace UnityEngine {
             Time.timeScale = 1f;
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0f;
             Time.frameCount = 0;
+            Physics2D.resetDefaults();
+            Advertisements.Advertisement.reset();
+            Store.StoreService.reset();
         }
 
         public static void registerScene(string name, Action build) {

@@ -1,4 +1,4 @@
-// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): banners and interstitials whose ads never load.
+// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): banners and interstitials whose ads never load unless the host loads one.
 namespace GoogleMobileAds.Api
 {
     public enum AdPosition
@@ -44,6 +44,9 @@ namespace GoogleMobileAds.Api
 
     public class BannerView
     {
+        // Host/test only: the banner view made last.
+        public static BannerView last { get; private set; }
+
         public string adUnitId { get; private set; }
         // Host/test only: whether the (empty) banner view is currently shown, and whether it is destroyed.
         public bool visible { get; private set; }
@@ -52,6 +55,7 @@ namespace GoogleMobileAds.Api
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
             this.adUnitId = adUnitId;
+            last = this;
             // A new banner view is shown as soon as it is created, as in the plug-in.
             visible = true;
         }
@@ -80,32 +84,49 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
+        // Host/test only: the interstitial made last.
+        public static InterstitialAd last { get; private set; }
+
         public string adUnitId { get; private set; }
         public bool destroyed { get; private set; }
+        // Host/test only: whether an ad was requested, has arrived, and was shown.
+        public bool requested { get; private set; }
+        public bool loaded { get; private set; }
+        public bool shown { get; private set; }
 
         public InterstitialAd(string adUnitId)
         {
             this.adUnitId = adUnitId;
+            last = this;
         }
 
+        // The request is sent; its ad arrives only when the host calls load.
         public void LoadAd(AdRequest request)
         {
+            requested = true;
         }
 
-        // No interstitial ever loads.
+        // Host/test only: the requested ad arrives.
+        public void load()
+        {
+            loaded = requested && !destroyed;
+        }
+
         public bool IsLoaded()
         {
-            return false;
+            return loaded;
         }
 
-        // Nothing is loaded, so nothing is shown.
+        // Only a loaded ad is shown.
         public void Show()
         {
+            shown = shown || loaded;
         }
 
         public void Destroy()
         {
             destroyed = true;
+            loaded = false;
         }
     }
 }

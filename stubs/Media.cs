@@ -22,6 +22,10 @@ namespace UnityEngine {
     }
 
     public class Texture2D : Texture {
+        // For a texture Resources.Load reads from a file.
+        internal Texture2D() {
+        }
+
         public Texture2D(int width, int height) {
             m_Width = width;
             m_Height = height;

@@ -102,7 +102,9 @@ namespace UnityEngine {
         /// Takes effect at the end of the frame, or t seconds of scaled time later.
         /// </summary>
         public static void Destroy(Object obj, float t = 0f) {
-            if (!isNull(obj)) {
+            if (obj is Transform) {
+                Debug.LogError("Can't destroy Transform component of '" + obj.name + "'.");
+            } else if (!isNull(obj)) {
                 EngineHost.scheduleDestroy(obj, Time.time + t);
             }
         }

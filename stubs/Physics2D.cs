@@ -7,9 +7,7 @@ namespace UnityEngine
 
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
 
-    /// <summary>
-    /// The 3D physics settings; only gravity is kept.
-    /// </summary>
+    /// <summary>The 3D physics settings; only gravity is kept.</summary>
     public static class Physics
     {
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
@@ -17,9 +15,7 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
+        public const int DefaultRaycastLayers = ~(1 << 2);
 
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
@@ -34,11 +30,11 @@ namespace UnityEngine
             foreach (Collider2D c in Collider2D.inScene(layerMask))
             {
                 float t;
-                Vector2 normal;
-                if (c.worldShape().entry(start, end, 0f, out t, out normal))
+                Vector2 n;
+                if (c.worldShape().entry(start, end, 0f, out t, out n))
                 {
                     Vector2 p = Vector2.Lerp(start, end, t);
-                    hits.Add(new RaycastHit2D(c, p, p, normal, t * length, t));
+                    hits.Add(new RaycastHit2D(c, p, p, n, t * length, t));
                 }
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
@@ -76,16 +72,7 @@ namespace UnityEngine
         public Rigidbody2D rigidbody { get { return hitCollider != null ? hitCollider.attachedRigidbody : null; } }
 
         /// <summary>The hit body's transform, or the collider's when it has no body; null when nothing was hit.</summary>
-        public Transform transform
-        {
-            get
-            {
-                Rigidbody2D body = rigidbody;
-                if (body != null)
-                    return body.transform;
-                return hitCollider != null ? hitCollider.transform : null;
-            }
-        }
+        public Transform transform { get { return rigidbody != null ? rigidbody.transform : hitCollider != null ? hitCollider.transform : null; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
@@ -93,7 +80,7 @@ namespace UnityEngine
     public class PhysicsMaterial2D : Object
     {
         public float friction = 0.4f;
-        public float bounciness = 0f;
+        public float bounciness;
 
         public PhysicsMaterial2D() { }
         public PhysicsMaterial2D(string name) { this.name = name; }
@@ -104,7 +91,7 @@ namespace UnityEngine
         public Vector2 velocity;
         public float angularVelocity;
         public float gravityScale = 1f;
-        public float drag = 0f;
+        public float drag;
         public float angularDrag = 0.05f;
         public bool simulated = true;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
@@ -119,10 +106,7 @@ namespace UnityEngine
             set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         }
 
-        /// <summary>
-        /// Changes the velocity at once: a Force acts for one fixed step, an Impulse is applied whole.
-        /// Only dynamic bodies respond.
-        /// </summary>
+        /// <summary>Changes the velocity at once (a Force acts for one fixed step); only dynamic bodies respond.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (bodyType != RigidbodyType2D.Dynamic)
@@ -153,17 +137,12 @@ namespace UnityEngine
     {
         public Rigidbody2D connectedBody;
         public bool enableCollision;
-        public float breakForce = Mathf.Infinity;
-        public float breakTorque = Mathf.Infinity;
-
-        public Rigidbody2D attachedRigidbody { get { return GetComponent<Rigidbody2D>(); } }
     }
 
     public class AnchoredJoint2D : Joint2D
     {
         public Vector2 anchor;
         public Vector2 connectedAnchor;
-        public bool autoConfigureConnectedAnchor = true;
     }
 
     public class HingeJoint2D : AnchoredJoint2D
@@ -179,8 +158,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// What a script gets in OnCollisionEnter2D/Exit2D. collider is the other one, otherCollider
-    /// this one. Our own: the constructors the host uses to build one for a contact.
+    /// What OnCollisionEnter2D/Exit2D get: collider is the other one, otherCollider this one. The
+    /// constructors are ours, for the host to build one for a contact.
     /// </summary>
     public class Collision2D
     {
@@ -211,15 +190,7 @@ namespace UnityEngine
         public Rigidbody2D otherRigidbody { get { return self != null ? self.attachedRigidbody : null; } }
 
         /// <summary>The other body's transform, or the other collider's when it has no body.</summary>
-        public Transform transform
-        {
-            get
-            {
-                if (rigidbody != null)
-                    return rigidbody.transform;
-                return otherObject != null ? otherObject.transform : null;
-            }
-        }
+        public Transform transform { get { return rigidbody != null ? rigidbody.transform : otherObject != null ? otherObject.transform : null; } }
 
         public GameObject gameObject { get { Transform t = transform; return t != null ? t.gameObject : null; } }
     }
@@ -260,13 +231,11 @@ namespace UnityEngine
 
         static float cross(Vector2 a, Vector2 b) { return a.x * b.y - a.y * b.x; }
 
-        public static Vector2 closest(Vector2 p, Vector2 a, Vector2 b)
+        static Vector2 closest(Vector2 p, Vector2 a, Vector2 b)
         {
             Vector2 ab = b - a;
-            float len2 = Vector2.Dot(ab, ab);
-            if (len2 <= 0f)
-                return a;
-            return a + ab * Mathf.Clamp01(Vector2.Dot(p - a, ab) / len2);
+            float len2 = ab.sqrMagnitude;
+            return len2 <= 0f ? a : a + ab * Mathf.Clamp01(Vector2.Dot(p - a, ab) / len2);
         }
 
         public bool inLoops(Vector2 p)
@@ -408,17 +377,12 @@ namespace UnityEngine
 
         public Bounds bounds(float z)
         {
-            if (corners.Count == 0)
-                return new Bounds(new Vector3(centre.x, centre.y, z), Vector3.zero);
-            Vector2 min = corners[0], max = corners[0];
+            Vector2 first = corners.Count > 0 ? corners[0] : centre;
+            Bounds b = new Bounds(new Vector3(first.x, first.y, z), Vector3.zero);
             foreach (Vector2 v in corners)
-            {
-                min = new Vector2(Mathf.Min(min.x, v.x), Mathf.Min(min.y, v.y));
-                max = new Vector2(Mathf.Max(max.x, v.x), Mathf.Max(max.y, v.y));
-            }
-            min -= Vector2.one * radius;
-            max += Vector2.one * radius;
-            return new Bounds(new Vector3((min.x + max.x) / 2f, (min.y + max.y) / 2f, z), new Vector3(max.x - min.x, max.y - min.y, 0f));
+                b.Encapsulate(new Vector3(v.x, v.y, z));
+            b.extents += new Vector3(radius, radius, 0f);
+            return b;
         }
     }
 
@@ -432,20 +396,9 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
 
         /// <summary>World-space box around the shape; empty when the collider is disabled or inactive.</summary>
-        public Bounds bounds
-        {
-            get
-            {
-                if (!isActiveAndEnabled)
-                    return new Bounds();
-                return worldShape().bounds(transform.position.z);
-            }
-        }
+        public Bounds bounds { get { return isActiveAndEnabled ? worldShape().bounds(transform.position.z) : new Bounds(); } }
 
-        public bool OverlapPoint(Vector2 point)
-        {
-            return inWorld() && worldShape().contains(point, 0f);
-        }
+        public bool OverlapPoint(Vector2 point) { return inWorld() && worldShape().contains(point, 0f); }
 
         /// <summary>
         /// Sweeps this shape from where it is along direction and fills results with the other
@@ -460,7 +413,7 @@ namespace UnityEngine
             Shape2D me = worldShape();
             Rigidbody2D body = attachedRigidbody;
             List<RaycastHit2D> hits = new List<RaycastHit2D>();
-            foreach (Collider2D c in inScene(Physics2D.AllLayers))
+            foreach (Collider2D c in inScene(~0))
             {
                 if (c == this || (ignoreSiblingColliders && (body != null ? c.attachedRigidbody == body : c.gameObject == gameObject && c.attachedRigidbody == null)))
                     continue;
@@ -503,13 +456,7 @@ namespace UnityEngine
         }
 
         /// <summary>Whether this collider is part of the physics world (enabled, active, body simulated).</summary>
-        internal bool inWorld()
-        {
-            if (!isActiveAndEnabled)
-                return false;
-            Rigidbody2D body = attachedRigidbody;
-            return body == null || body.simulated;
-        }
+        internal bool inWorld() { return isActiveAndEnabled && (attachedRigidbody == null || attachedRigidbody.simulated); }
 
         /// <summary>The colliders queries can see.</summary>
         internal static List<Collider2D> inScene(int layerMask)
@@ -525,6 +472,14 @@ namespace UnityEngine
 
         /// <summary>A local point of the shape (before offset) in world space.</summary>
         protected Vector2 world(Vector2 local) { return transform.TransformPoint(local + offset); }
+
+        protected Vector2[] world(Vector2[] local)
+        {
+            Vector2[] w = new Vector2[local.Length];
+            for (int i = 0; i < w.Length; i++)
+                w[i] = world(local[i]);
+            return w;
+        }
 
         internal Shape2D worldShape()
         {
@@ -597,12 +552,7 @@ namespace UnityEngine
         internal override void buildShape(Shape2D shape)
         {
             foreach (Vector2[] path in paths)
-            {
-                Vector2[] w = new Vector2[path.Length];
-                for (int i = 0; i < path.Length; i++)
-                    w[i] = world(path[i]);
-                shape.addLoop(w);
-            }
+                shape.addLoop(world(path));
         }
     }
 
@@ -611,20 +561,13 @@ namespace UnityEngine
         public float edgeRadius;
         private Vector2[] edgePoints = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
 
-        public Vector2[] points
-        {
-            get { return (Vector2[])edgePoints.Clone(); }
-            set { edgePoints = (Vector2[])value.Clone(); }
-        }
+        public Vector2[] points { get { return (Vector2[])edgePoints.Clone(); } set { edgePoints = (Vector2[])value.Clone(); } }
 
         public int pointCount { get { return edgePoints.Length; } }
 
         internal override void buildShape(Shape2D shape)
         {
-            Vector2[] w = new Vector2[edgePoints.Length];
-            for (int i = 0; i < w.Length; i++)
-                w[i] = world(edgePoints[i]);
-            shape.addChain(w);
+            shape.addChain(world(edgePoints));
             // A bare edge still gets a hair of thickness so a point or line can touch it.
             shape.radius = Mathf.Max(edgeRadius, 0.0001f);
         }
