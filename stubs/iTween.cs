@@ -83,7 +83,7 @@ public class iTween : MonoBehaviour {
         launch(target, Hash("amount", amount, "time", time), "shake", false);
     }
 
-    // Keys are lower-cased and numbers turned into floats, as the library does.
+    // Keys are matched without case, and the callers' ints and doubles are read as floats.
     private static Hashtable cleanArgs(Hashtable args) {
         Hashtable clean = new Hashtable();
         foreach (DictionaryEntry e in args) {
