@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): no ad is ever ready unless the host makes one ready.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): no ad is ever ready unless a test's own call makes one ready.
 using System;
 
 namespace UnityEngine.Advertisements

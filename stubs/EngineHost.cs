@@ -168,7 +168,7 @@ namespace UnityEngine {
             if (Time.timeScale > 0) {
                 float delta = Time.deltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                callAll("FixedUpdate", true);
+                callAll("FixedUpdate");
                 Time.deltaTime = delta;
             }
             mouseMessages();
@@ -178,7 +178,7 @@ namespace UnityEngine {
                     callMessage(c, "Start");
                 }
             }
-            callAll("Update", true);
+            callAll("Update");
             foreach (Component c in liveComponents()) {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb != null && mb.gameObject.activeInHierarchy) {
@@ -195,7 +195,7 @@ namespace UnityEngine {
                     callMessage(pi.target, pi.method);
                 }
             }
-            callAll("LateUpdate", true);
+            callAll("LateUpdate");
             foreach (KeyValuePair<Object, float> d in destroys.ToArray()) {
                 if (d.Value <= Time.time) {
                     destroys.Remove(d);
@@ -243,9 +243,9 @@ namespace UnityEngine {
             return !c.destroyed && c.gameObject.activeInHierarchy && (b == null || b.enabled);
         }
 
-        private static void callAll(string message, bool startedOnly) {
+        private static void callAll(string message) {
             foreach (Component c in liveComponents()) {
-                if (isRunning(c) && (!startedOnly || c.started)) {
+                if (isRunning(c) && c.started) {
                     callMessage(c, message);
                 }
             }

@@ -1,4 +1,4 @@
-// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): banners and interstitials whose ads never load unless the host loads one.
+// Stand-in for Google Mobile Ads (GoogleMobileAds.Api): banners and interstitials whose ads never load unless a test's own call loads one.
 namespace GoogleMobileAds.Api
 {
     public enum AdPosition

@@ -238,21 +238,13 @@ namespace UnityEngine {
         }
 
         private void copyFields(object from, object to, Type type) {
-            bool engine = isEngineType(type);
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType) {
                 bool engineLevel = isEngineType(t);
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-                    if (f.IsNotSerialized || f.IsInitOnly && !engineLevel) {
+                    if (f.IsNotSerialized || !engineLevel && (f.IsInitOnly || !isSerialized(f) || !isSerializableValue(f.FieldType))) {
                         continue;
                     }
-                    if (!engineLevel && !isSerialized(f)) {
-                        continue;
-                    }
-                    object value = f.GetValue(from);
-                    if (!engineLevel && !isSerializableValue(f.FieldType)) {
-                        continue;
-                    }
-                    f.SetValue(to, copyValue(value, engineLevel));
+                    f.SetValue(to, copyValue(f.GetValue(from), engineLevel));
                 }
             }
         }

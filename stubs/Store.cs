@@ -1,4 +1,4 @@
-// Stand-in for an app-store billing service: every purchase goes unpaid unless the host lets the next one succeed.
+// Stand-in for an app-store billing service: every purchase goes unpaid unless a test's own call lets the next one succeed.
 using System;
 
 namespace Store
