@@ -10,7 +10,6 @@ using UnityEngine.UI;
 public static class Program {
 
     public static int Main() {
-        EngineHost.echo = false;
         Scenes.setUp();
 
         step("1. main menu");

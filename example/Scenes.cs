@@ -15,10 +15,12 @@ public static class Scenes {
     public static Sprite[] starSprites;
 
     /// <summary>
-    /// Empties the engine and registers every scene and prefab below.
+    /// Empties the engine and registers every scene and prefab below; the scripts' Debug.Log lines
+    /// are kept in EngineHost.log, not printed.
     /// </summary>
     public static void setUp() {
         EngineHost.reset();
+        EngineHost.echo = false;
         GameGlobalEnviroment.mapID = -1;
         GameGlobalEnviroment.levelID = -1;
         levelEnabled = sprite("LevelEnabled");

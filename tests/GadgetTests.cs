@@ -9,7 +9,7 @@ public class GadgetTests {
 
     static RectTransform ui(string name, Transform parent, params System.Type[] types) { return Scenes.ui(name, parent, types); }
 
-    static RectTransform scene() { Scenes.setUp(); echo = false; Scenes.mainCamera(); return Scenes.canvas(800, 600); }
+    static RectTransform scene() { Scenes.setUp(); Scenes.mainCamera(); return Scenes.canvas(800, 600); }
 
     static RectTransform place(RectTransform t, float x, float y, float w = 100, float h = 100) { t.localPosition = new Vector3(x, y, 0); t.sizeDelta = new Vector2(w, h); return t; }
 

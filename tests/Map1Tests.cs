@@ -41,7 +41,6 @@ public class Map1Tests {
     [Fact]
     public void levelLoadClampsIdsAndBringsInTheLevelPrefab() {
         Scenes.setUp();
-        EngineHost.echo = false;
         EngineHost.prefab("Map6Level_2", () => new GameObject("Last", typeof(RectTransform)));
         EngineHost.prefab("Map1Level_3", () => new GameObject("Third", typeof(RectTransform)));
         EngineHost.prefab("Map2P2Level_1", () => new GameObject("Runner", typeof(RectTransform)));
@@ -65,7 +64,6 @@ public class Map1Tests {
     [Fact]
     public void strokeMakesOneLineWithColliderAndMassWhilePausingTime() {
         Scenes.setUp();
-        EngineHost.echo = false;
         play(0, 1);
         stroke(-150, -200, -140, -80, -20, 40);
         EngineHost.frames(3);
@@ -89,7 +87,6 @@ public class Map1Tests {
     [Fact]
     public void blockersStopAStrokeOrMoveItsStartWhileThroughableTagsDoNot() {
         Scenes.setUp();
-        EngineHost.echo = false;
         play(0, 1);
         box("Wall", 0, 0, 20, 400);
         box("Goal", -100, 100, 20, 400);
@@ -108,7 +105,6 @@ public class Map1Tests {
     [Fact]
     public void strokeFromAnIgnoreTagOrTooShortLeavesNoLine() {
         Scenes.setUp();
-        EngineHost.echo = false;
         play(0, 1);
         box("NoDraw", -200, -150, 20, 20);
         stroke(-150, -200, -140, -80);
@@ -124,7 +120,6 @@ public class Map1Tests {
     [Fact]
     public void goalContactForCountTimeWinsAndSavesStarsByLines() {
         Scenes.setUp();
-        EngineHost.echo = false;
         play(0, 1);
         find<LineManager>().lineCount = 2;
         GameObject goal = GameObject.Find("Goal");
@@ -152,7 +147,6 @@ public class Map1Tests {
     [Fact]
     public void starsFollowLineCountAndOnlyTheGainIsSaved() {
         Scenes.setUp();
-        EngineHost.echo = false;
         play(0, 1);
         LineManager lm = find<LineManager>();
         int[] stars = Enumerable.Range(0, 7).Select(n => { lm.lineCount = n; return find<GameStateController>().getCurrentStar(); }).ToArray();
@@ -171,7 +165,6 @@ public class Map1Tests {
     [Fact]
     public void breakTagFailsAtOnceAndTriggersNeedTheHunterInside() {
         Scenes.setUp();
-        EngineHost.echo = false;
         play(0, 1);
         HunterController hunter = ball().GetComponent<HunterController>();
         Collider2D goal = GameObject.Find("Goal").GetComponent<Collider2D>();
@@ -201,7 +194,6 @@ public class Map1Tests {
     [Fact]
     public void resultScreenShowsRowsStarsAndTheNextButtonOnlyBeforeTheLastLevel() {
         Scenes.setUp();
-        EngineHost.echo = false;
         EngineHost.prefab("Map1Level_40", Scenes.ballLevel);
         foreach (int level in new[] { 1, 39 }) {
             play(0, level);
@@ -231,7 +223,6 @@ public class Map1Tests {
     [Fact]
     public void informParameterRowShowsNameValueAndIcon() {
         Scenes.setUp();
-        EngineHost.echo = false;
         Texture2D icon = new Texture2D(2, 2);
         EngineHost.registerResource("Icons/Coin", icon);
         RectTransform row = Scenes.ui("Row", null);
@@ -260,7 +251,6 @@ public class Map1Tests {
     [Fact]
     public void hunterTakesALevelCoinOnceAndItNeverComesBack() {
         Scenes.setUp();
-        EngineHost.echo = false;
         EngineHost.prefab("Map1Level_2", coinLevel);
         play(0, 1);
         GameObject coin = GameObject.Find("Coin");
@@ -286,7 +276,6 @@ public class Map1Tests {
     [Fact]
     public void collectedCoinsFlyAsAGroupAndGather() {
         Scenes.setUp();
-        EngineHost.echo = false;
         GameObject holder = new GameObject("Collected", typeof(CollectedCoinController));
         Assert.False(holder.activeSelf);
         Transform coins = new GameObject("Coins").transform;
@@ -335,7 +324,6 @@ public class Map1Tests {
     [Fact]
     public void freeHintWalksTheHandAlongEachPathInTurnAndLoops() {
         Scenes.setUp();
-        EngineHost.echo = false;
         hintScene(0);
         Assert.True(GameObject.Find("Hint").activeInHierarchy);
         Assert.Null(GameObject.Find("HintButton"));
@@ -354,7 +342,6 @@ public class Map1Tests {
     [Fact]
     public void lockedHintIsBoughtOnceWithMoreThanItsCost() {
         Scenes.setUp();
-        EngineHost.echo = false;
         GamePref.addCoin(100);
         hintScene(2);
         Button button = GameObject.Find("HintButton").GetComponent<Button>();

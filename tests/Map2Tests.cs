@@ -67,7 +67,6 @@ public class Map2Tests {
 
     static void begin() {
         Scenes.setUp();
-        EngineHost.echo = false;
         EngineHost.registerScene("Map2_Playing2", map2Scene);
     }
 

@@ -11,7 +11,6 @@ public class Map3to6Tests {
 
     static void scene(int map, System.Action build) {
         Scenes.setUp();
-        EngineHost.echo = false;
         GameGlobalEnviroment.mapID = map;
         GameGlobalEnviroment.levelID = 0;
         EngineHost.build(() => {

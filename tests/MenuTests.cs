@@ -21,10 +21,6 @@ public class MenuTests {
         EngineHost.frames(2);
     }
 
-    public MenuTests() {
-        EngineHost.echo = false;
-    }
-
     static bool locked(string map) {
         return GameObject.Find(map).transform.Find("Lock").gameObject.activeSelf;
     }

@@ -18,11 +18,6 @@ public class ServiceTests {
         return e;
     }
 
-    private static void setUp() {
-        Scenes.setUp();
-        EngineHost.echo = false;
-    }
-
     private static string scene() {
         return SceneManager.GetActiveScene().name;
     }
@@ -34,7 +29,7 @@ public class ServiceTests {
 
     [Fact]
     public void buyingCoinsPaysTheButtonsPackOnlyWhenTheStorePays() {
-        setUp();
+        Scenes.setUp();
         mainMenu();
         int coins = GamePref.getCoin();
         GlobalFunction.purchase(2, payEvent());
@@ -47,7 +42,7 @@ public class ServiceTests {
 
     [Fact]
     public void adAndStoreHandlersStayOneAcrossSceneLoads() {
-        setUp();
+        Scenes.setUp();
         mainMenu();
         mainMenu();
         Assert.Single(Object.FindObjectsOfType<AdManager>());
@@ -62,7 +57,7 @@ public class ServiceTests {
 
     [Fact]
     public void rewardedVideoPaysByResultAndLessFromTheFifthAdOfTheDay() {
-        setUp();
+        Scenes.setUp();
         mainMenu();
         GlobalFunction.IntEvent e = payEvent();
         GlobalFunction.videoButtonClicked(e);
@@ -83,7 +78,7 @@ public class ServiceTests {
 
     [Fact]
     public void rewardedVideoCountIsKeptForTheDayOnly() {
-        setUp();
+        Scenes.setUp();
         new GameObject("AdManager", typeof(AdManager));
         for (int i = 0; i < 4; i++) {
             newAdManagerWatches(ShowResult.Finished);
@@ -97,7 +92,7 @@ public class ServiceTests {
 
     [Fact]
     public void bannerShowsAndHidesAndAnInterstitialShowsOnceLoaded() {
-        setUp();
+        Scenes.setUp();
         GlobalFunction.showAds(false);
         GlobalFunction.showAds(true);
         BannerView banner = BannerView.last;
@@ -119,7 +114,7 @@ public class ServiceTests {
 
     [Fact]
     public void settingAndRollButtonsShowTheirContentAndHideItASecondLater() {
-        setUp();
+        Scenes.setUp();
         foreach (System.Type type in new[] { typeof(SettingButtonController), typeof(RollButtonController) }) {
             GameObject go = new GameObject(type.Name, typeof(Animator));
             GameObject content = new GameObject("Content");
@@ -144,7 +139,7 @@ public class ServiceTests {
 
     [Fact]
     public void soundRateMoreGamesAndAdminSettingsWork() {
-        setUp();
+        Scenes.setUp();
         Assert.True(GamePref.isSoundEnable());
         GamePref.setSoundEnable(false);
         Assert.Equal(0f, AudioListener.volume);
@@ -197,7 +192,7 @@ public class ServiceTests {
 
     [Fact]
     public void magnifierFollowsThePointerWhilePressingOnlyWhenEnabled() {
-        setUp();
+        Scenes.setUp();
         EngineHost.registerScene("Magnify", magnifierScene);
         EngineHost.loadScene("Magnify");
         EngineHost.frame();
@@ -222,7 +217,7 @@ public class ServiceTests {
 
     [Fact]
     public void backgroundMusicShufflesWithoutRepeatsAsOneCopyUntilDestroyed() {
-        setUp();
+        Scenes.setUp();
         string[] names = GameSceneList.mapsInformation[0].backgroundMusics;
         foreach (string n in names) {
             EngineHost.registerResource(n, AudioClip.create(n, 0.5f));
@@ -253,7 +248,7 @@ public class ServiceTests {
 
     [Fact]
     public void levelSongReplacesTheRunnersSong() {
-        setUp();
+        Scenes.setUp();
         RectTransform canvas = Scenes.canvas();
         RectTransform runner = Scenes.ui("RunnableObject", Scenes.ui("Map2", canvas, typeof(Map2P2Function)), typeof(AudioSource));
         runner.gameObject.AddComponent<RunnableObjectController>().song = AudioClip.create("Song", 60);
@@ -286,7 +281,7 @@ public class ServiceTests {
 
     [Fact]
     public void navigationLoadsTheRightSceneAndIdsAfterAnInterstitial() {
-        setUp();
+        Scenes.setUp();
         GlobalFunction.showIntersitialAds();
         SceneSwitch.loadScene(0, 0);
         EngineHost.frames(2);
@@ -314,7 +309,7 @@ public class ServiceTests {
 
     [Fact]
     public void stateControllersLogTheirScreenWhenAnalyticsIsThere() {
-        setUp();
+        Scenes.setUp();
         EngineHost.registerScene("Analytics", () => {
             GoogleAnalyticsV3 analytics = new GameObject("GA").AddComponent<GoogleAnalyticsV3>();
             Scenes.playingScene();
