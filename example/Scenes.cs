@@ -35,6 +35,12 @@ public static class Scenes {
         for (int i = 1; i <= 3; i++) {
             EngineHost.prefab("Map1Level_" + i, ballLevel);
         }
+        EngineHost.prefab("StarExplode", () => new GameObject("StarExplode", typeof(ParticleSystem)));
+        EngineHost.prefab("HintHand", hintHand);
+        EngineHost.prefab("HintLineRenderer", () => ui("HintLineRenderer", null, typeof(LineRenderer)).gameObject);
+        EngineHost.prefab("Box", () => ui("Box", null, typeof(Rigidbody2D), typeof(BoxCollider2D)).gameObject);
+        EngineHost.prefab("Canon", canon);
+        EngineHost.prefab("Rubber", rubber);
     }
 
     public static Sprite sprite(string name) {
@@ -287,5 +293,57 @@ public static class Scenes {
         coater.sizeDelta = new Vector2(1280, 720);
         coater.gameObject.SetActive(false);
         return root.gameObject;
+    }
+
+    /// <summary>The hint's hand: the "Touch" and "Hand" children, each with its Animator.</summary>
+    public static GameObject hintHand() {
+        RectTransform hand = ui("HintHand", null);
+        ui("Touch", hand, typeof(Animator));
+        ui("Hand", hand, typeof(Animator));
+        hand.gameObject.AddComponent<LevelHintHandController>();
+        return hand.gameObject;
+    }
+
+    /// <summary>
+    /// The cannon item: "Base", then the "Frame" that turns, holding the bullet, the barrel and the
+    /// path preview.
+    /// </summary>
+    public static GameObject canon() {
+        RectTransform canon = ui("Canon", null, typeof(BoxCollider2D), typeof(ActionTransform));
+        canon.sizeDelta = new Vector2(100, 100);
+        canon.GetComponent<BoxCollider2D>().size = new Vector2(100, 100);
+        ui("Base", canon);
+        RectTransform turn = ui("Frame", canon);
+        ui("Bullet", turn, typeof(Rigidbody2D), typeof(BulletController)).GetComponent<Rigidbody2D>().simulated = false;
+        ui("Barrel", turn);
+        ui("Suggest", turn, typeof(LineRenderer), typeof(SuggestController)).gameObject.SetActive(false);
+        CanonController controller = canon.gameObject.AddComponent<CanonController>();
+        controller.minimumVelocity = 100;
+        controller.maximumVelocity = 1000;
+        controller.touchMagnitudeScale = controller.bulletLoadTime = 1;
+        controller.bulletTag = "Bullet";
+        return canon.gameObject;
+    }
+
+    /// <summary>
+    /// The slingshot item: the band's two ends, the band, and the ball with its bullet and path
+    /// preview.
+    /// </summary>
+    public static GameObject rubber() {
+        RectTransform rubber = ui("Rubber", null, typeof(BoxCollider2D));
+        rubber.sizeDelta = new Vector2(100, 100);
+        rubber.GetComponent<BoxCollider2D>().size = new Vector2(100, 100);
+        ui("S1", rubber).localPosition = new Vector3(-50, 0, 0);
+        ui("S2", rubber).localPosition = new Vector3(50, 0, 0);
+        ui("Band", rubber, typeof(LineRenderer), typeof(Rubber_LineController));
+        RectTransform ball = ui("Ball", rubber, typeof(Rigidbody2D), typeof(ConstantForce2D));
+        ui("Bullet", ball, typeof(Rigidbody2D)).GetComponent<Rigidbody2D>().simulated = false;
+        ui("Suggest", ball, typeof(LineRenderer), typeof(SuggestController)).gameObject.SetActive(false);
+        RubberController controller = rubber.gameObject.AddComponent<RubberController>();
+        controller.bulletLoadTime = 1;
+        controller.touchScale = 0.5f;
+        controller.maxForce = 300;
+        controller.velocityScaleRatio = 2;
+        return rubber.gameObject;
     }
 }

@@ -16,7 +16,7 @@ public class GameFinish : MonoBehaviour {
         var lineManager = FindObjectOfType<LineManager>();
         var numberOfStar = getCurrentStar();
         var collectedCoin = coinManager.addedCoin;
-        var totalCoin = coinManager.currentCoin;
+        var totalCoin = GamePref.getCoin();
         var numberOfLine = lineManager.lineCount;
         prefUpdate(numberOfStar,collectedCoin);
 
@@ -78,7 +78,7 @@ public class GameFinish : MonoBehaviour {
         var lineManager = FindObjectOfType<LineManager>();
         int numberOfStar = 0;
         var collectedCoin = coinManager.addedCoin;
-        var totalCoin = coinManager.currentCoin;
+        var totalCoin = GamePref.getCoin();
         var numberOfLine = lineManager.lineCount;
 
         var levelCompleteUIPrefab = Resources.Load("LevelComplete",typeof(Transform)) as Transform;

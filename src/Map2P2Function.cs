@@ -49,7 +49,7 @@ public class Map2P2Function : MonoBehaviour
         playing = false;
         CoinController coinController = FindObjectOfType<CoinController>();
         int addedCoin = coinController.addedCoin;
-        int currentCoin = coinController.currentCoin;
+        int currentCoin = GamePref.getCoin();
         int starNumber = star;
         prefUpdate(starNumber, addedCoin);
         Transform tf = Instantiate(levelComplete.transform, upperCanvas.transform);

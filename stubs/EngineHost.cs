@@ -79,13 +79,14 @@ namespace UnityEngine {
 
         /// <summary>
         /// Builds a prefab: an object outside the scene, with no lifecycle, found by
-        /// Resources.Load under that name.
+        /// Resources.Load under that name. Its root takes the name, as an asset's root does.
         /// </summary>
         public static GameObject prefab(string name, Func<GameObject> build) {
             bool was = buildingAsset;
             buildingAsset = true;
             try {
                 GameObject go = build();
+                go.name = name;
                 registerResource(name, go);
                 return go;
             } finally {
@@ -155,8 +156,9 @@ namespace UnityEngine {
         }
 
         /// <summary>
-        /// One frame: input, FixedUpdate (while time runs), mouse messages, Start, Update,
-        /// coroutines, Invoke, LateUpdate, then destroys and a pending scene load.
+        /// One frame: input, Start, FixedUpdate (while time runs), mouse messages, Start again for
+        /// what those made or turned on, Update, coroutines, Invoke, LateUpdate, then destroys and a
+        /// pending scene load.
         /// </summary>
         public static void frame(float dt = 1f / 60f) {
             Time.frameCount++;
@@ -165,6 +167,7 @@ namespace UnityEngine {
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             Input.beginFrame();
+            startPending();
             if (Time.timeScale > 0) {
                 float delta = Time.deltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
@@ -172,12 +175,7 @@ namespace UnityEngine {
                 Time.deltaTime = delta;
             }
             mouseMessages();
-            foreach (Component c in liveComponents()) {
-                if (!c.started && c.awoken && isRunning(c)) {
-                    c.started = true;
-                    callMessage(c, "Start");
-                }
-            }
+            startPending();
             callAll("Update");
             foreach (Component c in liveComponents()) {
                 MonoBehaviour mb = c as MonoBehaviour;
@@ -204,6 +202,15 @@ namespace UnityEngine {
             }
             if (pendingScene != null) {
                 loadScene(pendingScene);
+            }
+        }
+
+        private static void startPending() {
+            foreach (Component c in liveComponents()) {
+                if (!c.started && c.awoken && isRunning(c)) {
+                    c.started = true;
+                    callMessage(c, "Start");
+                }
             }
         }
 

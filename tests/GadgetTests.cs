@@ -38,6 +38,8 @@ public class GadgetTests {
 
     static T add<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
 
+    static RectTransform item(string name, Transform parent) { return (RectTransform)Object.Instantiate(Resources.Load<GameObject>(name), parent).transform; }
+
     static bool live(Transform item, bool on) { return item.GetComponent<Rigidbody2D>().simulated == on && item.GetComponent<Collider2D>().enabled == on && item.GetComponent<ActionTransform>().running == on; }
 
     [Fact]
@@ -82,7 +84,6 @@ public class GadgetTests {
     [Fact]
     public void spawnPointListsItemsAndRebuildsTheTarget() {
         RectTransform canvas = scene(), point = ui("SpawnPoint", canvas), target = place(ui("Target", canvas), 0, 0, 80, 60);
-        foreach (GameItemList.GameItem i in GameItemList.items) prefab(i.prefab, () => ui(i.prefab, null).gameObject);
         place(ui("Area", point, typeof(BoxCollider2D)), 0, 0, 300, 200);
         var content = ui("Content", ui("Viewport", ui("Scroll", point)));
         var face = ui("Face", ui("Row", content, typeof(Image), typeof(Button)));
@@ -109,21 +110,16 @@ public class GadgetTests {
         frame();
         Assert.True(target.childCount == 1 && target.GetChild(0).name == "Canon(Clone)");
         Assert.Equal(new Vector2(80, 60), ((RectTransform)target.GetChild(0)).sizeDelta);
+        drag(0, 0, 100, 100);
+        Assert.NotNull(GameObject.Find("Bullet(Clone)"));
         Assert.Empty(errors);
     }
 
     [Fact]
     public void cannonAimsFiresAtTheDragSpeedAndReloads() {
-        RectTransform canvas = scene(), canon = place(ui("Canon", canvas, typeof(BoxCollider2D), typeof(ActionTransform)), 0, -200);
-        canon.GetComponent<BoxCollider2D>().size = new Vector2(100, 100);
-        ui("Base", canon);
-        RectTransform turn = ui("Frame", canon), bullet = ui("Bullet", turn, typeof(Rigidbody2D), typeof(BulletController));
-        bullet.GetComponent<Rigidbody2D>().simulated = false;
-        ui("Barrel", turn);
-        var suggest = ui("Suggest", turn, typeof(LineRenderer), typeof(SuggestController));
-        suggest.gameObject.SetActive(false);
-        var c = add<CanonController>(canon);
-        c.minimumVelocity = 100; c.maximumVelocity = 1000; c.touchMagnitudeScale = c.bulletLoadTime = 1; c.bulletTag = "Bullet";
+        RectTransform canvas = scene(), canon = place(item("Canon", canvas), 0, -200);
+        Transform turn = canon.Find("Frame"), bullet = turn.Find("Bullet"), suggest = turn.Find("Suggest");
+        var c = canon.GetComponent<CanonController>();
         frame(); mouse(0, 0, -200); mouse(1, 100, -100);
         Assert.True(active(suggest) && suggest.GetComponent<LineRenderer>().positionCount == 11);
         Assert.Equal(315, turn.eulerAngles.z, 0.01);
@@ -146,17 +142,9 @@ public class GadgetTests {
 
     [Fact]
     public void slingshotBandFollowsAndLaunchesOppositeThePullCapped() {
-        RectTransform canvas = scene(), rubber = place(ui("Rubber", canvas, typeof(BoxCollider2D)), 0, -100);
-        rubber.GetComponent<BoxCollider2D>().size = new Vector2(100, 100);
-        place(ui("S1", rubber), -50, 0);
-        place(ui("S2", rubber), 50, 0);
-        var band = ui("Band", rubber, typeof(LineRenderer), typeof(Rubber_LineController)).GetComponent<LineRenderer>();
-        RectTransform ball = ui("Ball", rubber, typeof(Rigidbody2D), typeof(ConstantForce2D)), bullet = ui("Bullet", ball, typeof(Rigidbody2D));
-        bullet.GetComponent<Rigidbody2D>().simulated = false;
-        var suggest = ui("Suggest", ball, typeof(LineRenderer), typeof(SuggestController));
-        suggest.gameObject.SetActive(false);
-        var r = add<RubberController>(rubber);
-        r.bulletLoadTime = 1; r.touchScale = 0.5f; r.maxForce = 300; r.velocityScaleRatio = 2;
+        RectTransform canvas = scene(), rubber = place(item("Rubber", canvas), 0, -100);
+        var band = rubber.Find("Band").GetComponent<LineRenderer>();
+        Transform ball = rubber.Find("Ball"), bullet = ball.Find("Bullet"), suggest = ball.Find("Suggest");
         frame(); mouse(0, 0, -100); mouse(1, 0, -300);
         Assert.Equal(-200, ball.position.y, 0.01);
         near(new Vector3(0, -100, 0), band.GetPosition(1));

@@ -42,22 +42,21 @@ public class Map1Tests {
     public void levelLoadClampsIdsAndBringsInTheLevelPrefab() {
         Scenes.setUp();
         EngineHost.prefab("Map6Level_2", () => new GameObject("Last", typeof(RectTransform)));
-        EngineHost.prefab("Map1Level_3", () => new GameObject("Third", typeof(RectTransform)));
         EngineHost.prefab("Map2P2Level_1", () => new GameObject("Runner", typeof(RectTransform)));
         play(9, 99);
         Assert.Equal(new[] { 5, 1 }, new[] { GameGlobalEnviroment.mapID, GameGlobalEnviroment.levelID });
         Transform level = GameObject.Find("Level").transform;
-        Assert.Equal("Last(Clone)", level.GetChild(0).name);
+        Assert.Equal("Map6Level_2(Clone)", level.GetChild(0).name);
         Assert.Null(level.GetComponent<GameInitializeLevel>());
         play(-1, -1);
-        Assert.Equal("Level(Clone)", GameObject.Find("Level").transform.GetChild(0).name);
+        Assert.Equal("Map1Level_1(Clone)", GameObject.Find("Level").transform.GetChild(0).name);
         GameGlobalEnviroment.mapID = GameGlobalEnviroment.levelID = -1;
         EngineHost.loadScene(Scenes.map1Playing);
         find<GameInitializeLevel>().defaultLevelID = 2;
         EngineHost.frames(3);
-        Assert.Equal("Third(Clone)", GameObject.Find("Level").transform.GetChild(0).name);
+        Assert.Equal("Map1Level_3(Clone)", GameObject.Find("Level").transform.GetChild(0).name);
         play(1, 0);
-        Assert.Equal("Runner(Clone)", GameObject.Find("Level").transform.GetChild(0).name);
+        Assert.Equal("Map2P2Level_1(Clone)", GameObject.Find("Level").transform.GetChild(0).name);
         Assert.Empty(EngineHost.errors);
     }
 
@@ -305,18 +304,8 @@ public class Map1Tests {
         return level;
     }
 
-    static GameObject hand() {
-        RectTransform hand = Scenes.ui("HintHand", null);
-        Scenes.ui("Touch", hand, typeof(Animator));
-        Scenes.ui("Hand", hand, typeof(Animator));
-        hand.gameObject.AddComponent<LevelHintHandController>();
-        return hand.gameObject;
-    }
-
     static void hintScene(int level) {
         EngineHost.prefab("Map1Level_" + (level + 1), hintLevel);
-        EngineHost.prefab("HintHand", hand);
-        EngineHost.prefab("HintLineRenderer", () => new GameObject("HintLine", typeof(RectTransform), typeof(LineRenderer)));
         play(0, level);
         EngineHost.frame();
     }

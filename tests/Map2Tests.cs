@@ -119,7 +119,8 @@ public class Map2Tests {
     [Fact]
     public void runnerFollowsTheRoadTurnsOnTapAndCompletesWithItsStarSaved() {
         begin();
-        open();
+        GamePref.addCoin(50);
+        open().addAvailableLine(1);
         Transform run = runner().transform;
         Assert.True(near(run, 0, 0));
         turn();
@@ -136,7 +137,9 @@ public class Map2Tests {
         runUntil(() => UnityEngine.Object.FindObjectOfType<LevelCompleteController>() != null);
         Assert.True(near(run, 200, 150));
         Assert.Null(run.GetComponent<RunnableObjectController>());
-        Assert.Equal(1, UnityEngine.Object.FindObjectOfType<LevelCompleteController>().numberOfStar);
+        LevelCompleteController result = UnityEngine.Object.FindObjectOfType<LevelCompleteController>();
+        Assert.Equal(1, result.numberOfStar);
+        Assert.Equal("0", result.parameters[1].value);
         Assert.Equal(1, GamePref.getStarPerLevel(1, 2));
         Assert.Empty(EngineHost.errors);
     }

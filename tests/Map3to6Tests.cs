@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 public class Map3to6Tests {
-    static RectTransform canvas, upper, goal, ball, star;
+    static RectTransform canvas, upper, goal, ball, star, coin;
     static LevelCompleteCounter counter;
     static GameObject[] pieces;
     static Image wall;
@@ -62,11 +62,10 @@ public class Map3to6Tests {
         });
     }
 
-    // Maps 4-6: a trigger or solid goal at (300, 0), a hunter that can fall out, the completion
-    // effects, then a line is drawn, which starts the time.
-    static void map4(bool trigger, float ballY, bool noneCount = false) {
-        scene(5, () => {
-            EngineHost.prefab("StarExplode", () => new GameObject("StarExplode", typeof(ParticleSystem)));
+    // Maps 4-6: a trigger or solid goal at (300, 0), a hunter that can fall out, a coin, the
+    // completion effects, then a line is drawn, which starts the time.
+    static void map4(int map, bool trigger, float ballY, bool noneCount = false) {
+        scene(map, () => {
             LineManager lines = Scenes.ui("LineManager", canvas).gameObject.AddComponent<LineManager>();
             lines.material = new Material();
             lines.material.mainTexture = new Texture2D(32, 8);
@@ -84,6 +83,8 @@ public class Map3to6Tests {
             ball = Scenes.ui("Ball", canvas, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(ConditionFallout));
             ball.tag = "Hunter";
             ball.localPosition = new Vector3(300, ballY, 0);
+            coin = Scenes.ui("Coin", canvas, typeof(CircleCollider2D), typeof(AudioSource));
+            coin.gameObject.AddComponent<CoinElementController>().hunterTags = hunter;
             wall = Scenes.ui("Wall", canvas, typeof(Image), typeof(WallGoalAnimateAtGameComplete)).GetComponent<Image>();
             star = Scenes.ui("Star", canvas, typeof(ParticleAtGameComplete));
             counterIn(upper, "LevelCompleteCounter");
@@ -188,8 +189,9 @@ public class Map3to6Tests {
 
     [Fact]
     public void aHunterAtRestInTheTriggerGoalCountsThenWinsWithTheEffects() {
-        map4(true, 30);
+        map4(3, true, 30);
         Assert.Equal(1f, Time.timeScale);
+        coin.SendMessage("OnTriggerEnter2D", ball.GetComponent<Collider2D>());
         EngineHost.runFor(0.3f);
         goal.SendMessage("OnTriggerEnter2D", ball.GetComponent<Collider2D>());
         EngineHost.frame();
@@ -198,10 +200,11 @@ public class Map3to6Tests {
         Assert.Null(result());
         counter.countCompleted();
         EngineHost.frames(2);
-        Assert.Equal("LEVEL COMPLETE! LINES:1 Collected Coin:0 Total Coin:0", result());
-        Assert.Equal(3, GamePref.getStarPerLevel(5, 0));
+        Assert.Equal("LEVEL COMPLETE! LINES:1 Collected Coin:10 Total Coin:10", result());
+        Assert.Equal(3, GamePref.getStarPerLevel(3, 0));
         Assert.Equal(Color.red, wall.color);
         Assert.NotNull(star.GetComponentInChildren<ParticleSystem>());
+        Assert.Null(Object.FindObjectOfType<Map4_GameStateController>());
         Assert.Empty(EngineHost.errors);
     }
 
@@ -231,7 +234,7 @@ public class Map3to6Tests {
 
     [Fact]
     public void aForcedWinComesBeforeAForcedLossAndBothWaitTheDelay() {
-        map4(false, 30, true);
+        map4(5, false, 30, true);
         ball.localPosition = new Vector3(300, -500, 0);
         goal.SendMessage("OnCollisionEnter2D", new Collision2D(ball.gameObject));
         EngineHost.runFor(2.4f);
@@ -239,8 +242,10 @@ public class Map3to6Tests {
         EngineHost.runFor(0.2f);
         Assert.StartsWith("LEVEL COMPLETE!", result());
         Assert.Equal(Color.red, wall.color);
+        Assert.NotNull(star.GetComponentInChildren<ParticleSystem>());
+        Assert.Null(Object.FindObjectOfType<Map4_GameStateController>());
 
-        map4(false, -500, true);
+        map4(5, false, -500, true);
         EngineHost.runFor(2.6f);
         Assert.StartsWith("LEVEL FAILED!", result());
         Assert.Equal(-1, GamePref.getStarPerLevel(5, 0));
@@ -250,7 +255,7 @@ public class Map3to6Tests {
 
     [Fact]
     public void aSolidGoalCountsWhileOwnedAndACountedLossFails() {
-        map4(false, 30);
+        map4(4, false, 30);
         goal.SendMessage("OnCollisionEnter2D", new Collision2D(ball.gameObject));
         EngineHost.frame();
         Assert.True(counter.Counting());
@@ -268,7 +273,7 @@ public class Map3to6Tests {
 
     [Fact]
     public void aHunterLeftBelowTheTriggerGoalLosesOnceAtRest() {
-        map4(true, -100);
+        map4(4, true, -100);
         speed(ball.gameObject, 20);
         EngineHost.runFor(3f);
         Assert.Null(result());
