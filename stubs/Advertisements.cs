@@ -20,12 +20,10 @@ namespace UnityEngine.Advertisements
         private static bool ready = false;
         private static ShowResult nextResult = ShowResult.Failed;
 
-        public static bool isInitialized { get; private set; }
         public static bool isShowing { get { return false; } }
 
         public static void Initialize(string gameId, bool testMode)
         {
-            isInitialized = true;
         }
 
         public static bool IsReady(string placementId = null)
@@ -51,11 +49,10 @@ namespace UnityEngine.Advertisements
             nextResult = result;
         }
 
-        // Host/test only: forgets any ready ad and the initialisation.
+        // Host/test only: forgets any ready ad.
         public static void reset()
         {
             ready = false;
-            isInitialized = false;
         }
     }
 }

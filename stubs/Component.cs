@@ -58,10 +58,6 @@ namespace UnityEngine {
             return owner.GetComponentInChildren<T>(includeInactive);
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) {
-            return owner.GetComponentInChildren(type, includeInactive);
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
             return owner.GetComponentsInChildren<T>(includeInactive);
         }
@@ -114,21 +110,9 @@ namespace UnityEngine {
             return co;
         }
 
-        public Coroutine StartCoroutine(string methodName) {
-            return StartCoroutine((IEnumerator)EngineHost.findMethod(GetType(), methodName, 0).Invoke(this, null));
-        }
-
         public void StopCoroutine(Coroutine routine) {
             if (routine != null) {
                 routine.finish();
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine) {
-            foreach (Coroutine co in coroutines.ToArray()) {
-                if (co.routine == routine) {
-                    co.finish();
-                }
             }
         }
 
@@ -140,22 +124,6 @@ namespace UnityEngine {
 
         public void Invoke(string methodName, float time) {
             EngineHost.invokes.Add(new EngineHost.PendingInvoke { target = this, method = methodName, at = Time.time + time });
-        }
-
-        public void CancelInvoke() {
-            EngineHost.invokes.RemoveAll(i => i.target == this);
-        }
-
-        public void CancelInvoke(string methodName) {
-            EngineHost.invokes.RemoveAll(i => i.target == this && i.method == methodName);
-        }
-
-        public bool IsInvoking(string methodName) {
-            return EngineHost.invokes.Exists(i => i.target == this && i.method == methodName);
-        }
-
-        public static void print(object message) {
-            Debug.Log(message);
         }
     }
 
@@ -170,18 +138,11 @@ namespace UnityEngine {
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction {
-    }
-
     /// <summary>
     /// A running routine; nested enumerators run inside it, and a yielded Coroutine is waited for.
     /// </summary>
     public sealed class Coroutine : YieldInstruction {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         private Stack<IEnumerator> stack = new Stack<IEnumerator>();
         private float resumeAt = float.MinValue;
         private Coroutine waitingFor;
@@ -190,7 +151,6 @@ namespace UnityEngine {
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) {
             this.owner = owner;
-            this.routine = routine;
             stack.Push(routine);
         }
 

@@ -10,9 +10,8 @@ namespace UnityEngine.EventSystems {
         }
     }
 
-    // Only present so event data can be constructed as in Unity: new PointerEventData(EventSystem.current).
+    // Only present so event data can be constructed as in Unity: new PointerEventData(eventSystem).
     public class EventSystem : UIBehaviour {
-        public static EventSystem current { get; set; }
     }
 
     public class BaseEventData {
@@ -21,25 +20,15 @@ namespace UnityEngine.EventSystems {
     }
 
     public class PointerEventData : BaseEventData {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-
         public Vector2 position;
-        public Vector2 delta;
         public Vector2 pressPosition;
-        public InputButton button = InputButton.Left;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) {
         }
     }
 
     public interface IEventSystemHandler { }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
     public enum EventTriggerType {
@@ -48,8 +37,7 @@ namespace UnityEngine.EventSystems {
         InitializePotentialDrag = 12, BeginDrag = 13, EndDrag = 14, Submit = 15, Cancel = 16
     }
 
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler,
-        IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler {
+    public class EventTrigger : MonoBehaviour {
 
         [System.Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData> { }
@@ -81,14 +69,5 @@ namespace UnityEngine.EventSystems {
                 }
             }
         }
-
-        public virtual void OnPointerEnter(PointerEventData eventData) { fire(EventTriggerType.PointerEnter, eventData); }
-        public virtual void OnPointerExit(PointerEventData eventData) { fire(EventTriggerType.PointerExit, eventData); }
-        public virtual void OnPointerDown(PointerEventData eventData) { fire(EventTriggerType.PointerDown, eventData); }
-        public virtual void OnPointerUp(PointerEventData eventData) { fire(EventTriggerType.PointerUp, eventData); }
-        public virtual void OnPointerClick(PointerEventData eventData) { fire(EventTriggerType.PointerClick, eventData); }
-        public virtual void OnBeginDrag(PointerEventData eventData) { fire(EventTriggerType.BeginDrag, eventData); }
-        public virtual void OnDrag(PointerEventData eventData) { fire(EventTriggerType.Drag, eventData); }
-        public virtual void OnEndDrag(PointerEventData eventData) { fire(EventTriggerType.EndDrag, eventData); }
     }
 }

@@ -17,20 +17,8 @@ namespace UnityEngine.Events {
         internal List<Delegate> persistentCalls = new List<Delegate>();
         [NonSerialized] internal List<Delegate> calls = new List<Delegate>();
 
-        public void RemoveAllListeners() {
-            calls.Clear();
-        }
-
-        public int GetPersistentEventCount() {
-            return persistentCalls.Count;
-        }
-
         protected void addCall(Delegate call) {
             calls.Add(call);
-        }
-
-        protected void removeCall(Delegate call) {
-            calls.Remove(call);
         }
 
         /// <summary>
@@ -56,7 +44,6 @@ namespace UnityEngine.Events {
     [Serializable]
     public class UnityEvent : UnityEventBase {
         public void AddListener(UnityAction call) { addCall(call); }
-        public void RemoveListener(UnityAction call) { removeCall(call); }
         public void addPersistentListener(UnityAction call) { addPersistentCall(call); }
         public void Invoke() { invokeAll(); }
     }
@@ -64,7 +51,6 @@ namespace UnityEngine.Events {
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase {
         public void AddListener(UnityAction<T0> call) { addCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { removeCall(call); }
         public void addPersistentListener(UnityAction<T0> call) { addPersistentCall(call); }
         public void Invoke(T0 arg0) { invokeAll(arg0); }
     }
@@ -72,8 +58,6 @@ namespace UnityEngine.Events {
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase {
         public void AddListener(UnityAction<T0, T1> call) { addCall(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { removeCall(call); }
-        public void addPersistentListener(UnityAction<T0, T1> call) { addPersistentCall(call); }
         public void Invoke(T0 arg0, T1 arg1) { invokeAll(arg0, arg1); }
     }
 }

@@ -41,10 +41,6 @@ namespace UnityEngine {
             get { return (Transform)components[0]; }
         }
 
-        public GameObject gameObject {
-            get { return this; }
-        }
-
         public string tag {
             get { return tagValue; }
             set { tagValue = value ?? "Untagged"; }
@@ -98,10 +94,8 @@ namespace UnityEngine {
 
         public Component AddComponent(Type type) {
             foreach (RequireComponent req in type.GetCustomAttributes<RequireComponent>(true)) {
-                foreach (Type needed in new[] { req.m_Type0, req.m_Type1 }) {
-                    if (needed != null && GetComponent(needed) == null) {
-                        AddComponent(needed);
-                    }
+                if (GetComponent(req.m_Type0) == null) {
+                    AddComponent(req.m_Type0);
                 }
             }
             if (type == typeof(RectTransform)) {
@@ -149,10 +143,6 @@ namespace UnityEngine {
             return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         }
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) {
-            return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
             return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
         }
@@ -191,10 +181,6 @@ namespace UnityEngine {
             EngineHost.sendMessage(this, methodName, value, true);
         }
 
-        public void SendMessage(string methodName, object value, SendMessageOptions options) {
-            EngineHost.sendMessage(this, methodName, value, true);
-        }
-
         /// <summary>
         /// Active objects only; a name with '/' is a path from a root object.
         /// </summary>
@@ -218,17 +204,8 @@ namespace UnityEngine {
             return EngineHost.sceneObjects.Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
         }
 
-        public static GameObject FindWithTag(string tag) {
+        public static GameObject FindGameObjectWithTag(string tag) {
             return FindGameObjectsWithTag(tag).FirstOrDefault();
         }
-
-        public static GameObject FindGameObjectWithTag(string tag) {
-            return FindWithTag(tag);
-        }
-    }
-
-    public enum SendMessageOptions {
-        RequireReceiver,
-        DontRequireReceiver
     }
 }

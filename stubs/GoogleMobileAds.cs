@@ -14,17 +14,7 @@ namespace GoogleMobileAds.Api
 
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(320, 50);
-        public static readonly AdSize SmartBanner = new AdSize(-1, -2);
-
-        public int Width { get; private set; }
-        public int Height { get; private set; }
-
-        public AdSize(int width, int height)
-        {
-            Width = width;
-            Height = height;
-        }
+        public static readonly AdSize SmartBanner = new AdSize();
     }
 
     public class AdRequest
@@ -47,14 +37,11 @@ namespace GoogleMobileAds.Api
         // Host/test only: the banner view made last.
         public static BannerView last { get; private set; }
 
-        public string adUnitId { get; private set; }
-        // Host/test only: whether the (empty) banner view is currently shown, and whether it is destroyed.
+        // Host/test only: whether the (empty) banner view is currently shown.
         public bool visible { get; private set; }
-        public bool destroyed { get; private set; }
 
         public BannerView(string adUnitId, AdSize adSize, AdPosition position)
         {
-            this.adUnitId = adUnitId;
             last = this;
             // A new banner view is shown as soon as it is created, as in the plug-in.
             visible = true;
@@ -67,18 +54,12 @@ namespace GoogleMobileAds.Api
 
         public void Show()
         {
-            visible = !destroyed;
+            visible = true;
         }
 
         public void Hide()
         {
             visible = false;
-        }
-
-        public void Destroy()
-        {
-            visible = false;
-            destroyed = true;
         }
     }
 
@@ -87,7 +68,6 @@ namespace GoogleMobileAds.Api
         // Host/test only: the interstitial made last.
         public static InterstitialAd last { get; private set; }
 
-        public string adUnitId { get; private set; }
         public bool destroyed { get; private set; }
         // Host/test only: whether an ad was requested, has arrived, and was shown.
         public bool requested { get; private set; }
@@ -96,7 +76,6 @@ namespace GoogleMobileAds.Api
 
         public InterstitialAd(string adUnitId)
         {
-            this.adUnitId = adUnitId;
             last = this;
         }
 

@@ -33,20 +33,11 @@ namespace UnityEngine {
     }
 
     public sealed class Sprite : Object {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-
         private Sprite() {
         }
 
-        // Unity's pivot argument is normalised; pivot reports it in pixels relative to rect.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) {
-            Sprite s = new Sprite();
-            s.texture = texture;
-            s.rect = rect;
-            s.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            return s;
+            return new Sprite();
         }
     }
 
@@ -68,7 +59,6 @@ namespace UnityEngine {
     }
 
     public class Renderer : Component {
-        public bool enabled = true;
         public bool receiveShadows = true;
         public Rendering.ShadowCastingMode shadowCastingMode = Rendering.ShadowCastingMode.On;
 
@@ -136,34 +126,19 @@ namespace UnityEngine {
             }
             return m_Positions[index];
         }
-
-        public int GetPositions(Vector3[] positions) {
-            int n = Mathf.Min(positions.Length, m_Positions.Count);
-            m_Positions.CopyTo(0, positions, 0, n);
-            return n;
-        }
     }
 
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour {
     }
 
-    // Only the playing flag; no particles are emitted.
+    // No particles are emitted.
     public sealed class ParticleSystem : Component {
-        public bool isPlaying { get; private set; }
-
-        public void Play() {
-            isPlaying = true;
-        }
-
-        public void Stop() {
-            isPlaying = false;
-        }
     }
 
     // ---- Animation ----
 
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+    public enum WrapMode { Once = 1, Default = 0 }
 
     public sealed class AnimationClip : Object {
         public float length { get; private set; }
@@ -180,16 +155,13 @@ namespace UnityEngine {
     public struct AnimatorStateInfo {
         private string stateName;
         private float stateTime;
-        private float stateLength;
 
-        internal AnimatorStateInfo(string name, float normalizedTime, float length) {
+        internal AnimatorStateInfo(string name, float normalizedTime) {
             stateName = name;
             stateTime = normalizedTime;
-            stateLength = length;
         }
 
         public float normalizedTime { get { return stateTime; } }
-        public float length { get { return stateLength; } }
 
         public bool IsName(string name) {
             return stateName != null && (name == stateName || name == "Base Layer." + stateName);
@@ -204,7 +176,6 @@ namespace UnityEngine {
         }
 
         public AnimationClip clip { get { return m_Clip; } }
-        public float weight { get { return 1f; } }
     }
 
     // One layer of named states; the first state added is the default state. Transitions are not
@@ -255,7 +226,7 @@ namespace UnityEngine {
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
-            return new AnimatorStateInfo(currentState, currentTime, currentClipLength());
+            return new AnimatorStateInfo(currentState, currentTime);
         }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) {
@@ -304,7 +275,7 @@ namespace UnityEngine {
         }
     }
 
-    // Legacy Animation. Once/Default states stop and rewind at their end; other wrap modes keep playing.
+    // Legacy Animation. Once/Default states stop and rewind at their end.
     public sealed class Animation : Behaviour {
         private List<AnimationState> states = new List<AnimationState>();
 
@@ -322,11 +293,6 @@ namespace UnityEngine {
             state.clip = clip;
         }
 
-        public AnimationClip GetClip(string name) {
-            AnimationState state = this[name];
-            return state != null ? state.clip : null;
-        }
-
         // PlayMode.StopSameLayer: other states on the same layer are stopped.
         public bool Play(string animation) {
             AnimationState state = this[animation];
@@ -341,17 +307,6 @@ namespace UnityEngine {
             }
             state.enabled = true;
             return true;
-        }
-
-        public void Stop() {
-            foreach (AnimationState s in states) {
-                s.enabled = false;
-                s.time = 0f;
-            }
-        }
-
-        public bool isPlaying {
-            get { return states.Exists(s => s.enabled); }
         }
 
         public bool IsPlaying(string name) {
@@ -401,9 +356,7 @@ namespace UnityEngine {
         private bool paused;
 
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
-        public bool mute;
         public bool isPlaying { get; private set; }
 
         // Host side: the last clip given to PlayOneShot.

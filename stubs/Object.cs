@@ -9,21 +9,12 @@ using System.Runtime.CompilerServices;
 namespace UnityEngine {
 
     public class Object {
-        private static int nextId = 1;
-        [NonSerialized] private int instanceId;
         [NonSerialized] internal bool destroyed;
         private string objectName = "";
 
         public virtual string name {
             get { return objectName; }
             set { objectName = value; }
-        }
-
-        public int GetInstanceID() {
-            if (instanceId == 0) {
-                instanceId = nextId++;
-            }
-            return instanceId;
         }
 
         public override string ToString() {
@@ -66,10 +57,6 @@ namespace UnityEngine {
             return Cloner.instantiate(original, parent, false, null, null);
         }
 
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) {
-            return Cloner.instantiate(original, parent, instantiateInWorldSpace, null, null);
-        }
-
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
             return Cloner.instantiate(original, null, true, position, rotation);
         }
@@ -84,10 +71,6 @@ namespace UnityEngine {
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object {
             return (T)Instantiate((Object)original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object {
-            return (T)Instantiate((Object)original, parent, instantiateInWorldSpace);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {

@@ -34,7 +34,7 @@ namespace UnityEngine
                 if (c.worldShape().entry(start, end, 0f, out t, out n))
                 {
                     Vector2 p = Vector2.Lerp(start, end, t);
-                    hits.Add(new RaycastHit2D(c, p, p, n, t * length, t));
+                    hits.Add(new RaycastHit2D(c, p, p, t * length));
                 }
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
@@ -53,37 +53,26 @@ namespace UnityEngine
     {
         private Collider2D hitCollider;
 
-        public RaycastHit2D(Collider2D collider, Vector2 point, Vector2 centroid, Vector2 normal, float distance, float fraction) : this()
+        public RaycastHit2D(Collider2D collider, Vector2 point, Vector2 centroid, float distance) : this()
         {
             hitCollider = collider;
             this.point = point;
             this.centroid = centroid;
-            this.normal = normal;
             this.distance = distance;
-            this.fraction = fraction;
         }
 
         public Vector2 centroid { get; set; }
         public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
         public float distance { get; set; }
-        public float fraction { get; set; }
         public Collider2D collider { get { return hitCollider; } }
         public Rigidbody2D rigidbody { get { return hitCollider != null ? hitCollider.attachedRigidbody : null; } }
 
         /// <summary>The hit body's transform, or the collider's when it has no body; null when nothing was hit.</summary>
         public Transform transform { get { return rigidbody != null ? rigidbody.transform : hitCollider != null ? hitCollider.transform : null; } }
-
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public class PhysicsMaterial2D : Object
     {
-        public float friction = 0.4f;
-        public float bounciness;
-
-        public PhysicsMaterial2D() { }
-        public PhysicsMaterial2D(string name) { this.name = name; }
     }
 
     public sealed class Rigidbody2D : Component
@@ -100,12 +89,6 @@ namespace UnityEngine
 
         public float mass { get { return bodyMass; } set { bodyMass = Mathf.Max(value, 0.0001f); } }
 
-        public bool isKinematic
-        {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
-            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
         /// <summary>Changes the velocity at once (a Force acts for one fixed step); only dynamic bodies respond.</summary>
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
@@ -120,79 +103,55 @@ namespace UnityEngine
     public class ConstantForce2D : Behaviour
     {
         public Vector2 force;
-        public Vector2 relativeForce;
-        public float torque;
     }
 
     public struct JointMotor2D
     {
         private float speed;
-        private float torque;
         public float motorSpeed { get { return speed; } set { speed = value; } }
-        public float maxMotorTorque { get { return torque; } set { torque = value; } }
     }
 
     [RequireComponent(typeof(Rigidbody2D))]
     public class Joint2D : Behaviour
     {
-        public Rigidbody2D connectedBody;
-        public bool enableCollision;
     }
 
     public class AnchoredJoint2D : Joint2D
     {
-        public Vector2 anchor;
-        public Vector2 connectedAnchor;
     }
 
     public class HingeJoint2D : AnchoredJoint2D
     {
-        public bool useMotor;
-        public JointMotor2D motor = new JointMotor2D { maxMotorTorque = 10000f };
+        public JointMotor2D motor;
     }
 
     public class WheelJoint2D : AnchoredJoint2D
     {
-        public bool useMotor;
-        public JointMotor2D motor = new JointMotor2D { maxMotorTorque = 10000f };
+        public JointMotor2D motor;
     }
 
     /// <summary>
-    /// What OnCollisionEnter2D/Exit2D get: collider is the other one, otherCollider this one. The
-    /// constructors are ours, for the host to build one for a contact.
+    /// What OnCollisionEnter2D/Exit2D get: the other object of the contact. The constructors are
+    /// ours, for the host to build one for a contact.
     /// </summary>
     public class Collision2D
     {
         private Collider2D other;
-        private Collider2D self;
         private GameObject otherObject;
 
         public Collision2D() { }
 
-        public Collision2D(Collider2D other, Collider2D self = null)
-        {
-            this.other = other;
-            this.self = self;
-            otherObject = other != null ? other.gameObject : null;
-        }
-
         /// <summary>A contact with an object, using its first Collider2D when it has one.</summary>
-        public Collision2D(GameObject other, GameObject self = null)
+        public Collision2D(GameObject other)
         {
             this.other = other != null ? other.GetComponent<Collider2D>() : null;
-            this.self = self != null ? self.GetComponent<Collider2D>() : null;
             otherObject = other;
         }
 
-        public Collider2D collider { get { return other; } }
-        public Collider2D otherCollider { get { return self; } }
         public Rigidbody2D rigidbody { get { return other != null ? other.attachedRigidbody : null; } }
-        public Rigidbody2D otherRigidbody { get { return self != null ? self.attachedRigidbody : null; } }
 
         /// <summary>The other body's transform, or the other collider's when it has no body.</summary>
         public Transform transform { get { return rigidbody != null ? rigidbody.transform : otherObject != null ? otherObject.transform : null; } }
-
-        public GameObject gameObject { get { Transform t = transform; return t != null ? t.gameObject : null; } }
     }
 
     /// <summary>
@@ -420,7 +379,7 @@ namespace UnityEngine
                 Shape2D other = c.worldShape();
                 if (me.overlaps(other))
                 {
-                    hits.Add(new RaycastHit2D(c, me.centre, me.centre, -dir, 0f, 0f));
+                    hits.Add(new RaycastHit2D(c, me.centre, me.centre, 0f));
                     continue;
                 }
                 float best = 2f, t;
@@ -446,7 +405,7 @@ namespace UnityEngine
                     }
                 }
                 if (best <= 1f)
-                    hits.Add(new RaycastHit2D(c, point, me.centre + dir * (best * length), normal, best * length, best));
+                    hits.Add(new RaycastHit2D(c, point, me.centre + dir * (best * length), best * length));
             }
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             int count = Mathf.Min(hits.Count, results.Length);
@@ -536,9 +495,6 @@ namespace UnityEngine
                     paths.RemoveRange(value, paths.Count - value);
             }
         }
-
-        /// <summary>Path 0.</summary>
-        public Vector2[] points { get { return GetPath(0); } set { SetPath(0, value); } }
 
         public Vector2[] GetPath(int index) { return (Vector2[])paths[index].Clone(); }
 

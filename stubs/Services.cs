@@ -18,15 +18,9 @@ namespace UnityEngine {
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute {
         public Type m_Type0;
-        public Type m_Type1;
 
         public RequireComponent(Type requiredComponent) {
             m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
         }
     }
 
@@ -38,22 +32,14 @@ namespace UnityEngine {
         public static int frameCount { get; internal set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
-
-        public static float realtimeSinceStartup {
-            get { return unscaledTime; }
-        }
     }
 
     public enum KeyCode {
-        None = 0,
         Backspace = 8,
         Return = 13,
-        Escape = 27,
         Space = 32,
         UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276
+        DownArrow = 274
     }
 
     /// <summary>
@@ -121,10 +107,8 @@ namespace UnityEngine {
     /// An orthographic camera: orthographicSize is half the view's height in world units.
     /// </summary>
     public class Camera : Behaviour {
-        public bool orthographic = true;
         public float orthographicSize = 300f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         public static Camera main {
             get {
@@ -145,11 +129,6 @@ namespace UnityEngine {
         public Vector3 ScreenToWorldPoint(Vector3 position) {
             Vector3 offset = new Vector3((position.x - Screen.width / 2f) * unitsPerPixel, (position.y - Screen.height / 2f) * unitsPerPixel, position.z);
             return transform.position + transform.rotation * offset;
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position) {
-            Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
-            return new Vector3(local.x / unitsPerPixel + Screen.width / 2f, local.y / unitsPerPixel + Screen.height / 2f, local.z);
         }
     }
 
@@ -197,8 +176,6 @@ namespace UnityEngine {
 
         public static int GetInt(string key, int defaultValue = 0) { return get(key, defaultValue); }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return get(key, defaultValue); }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return get(key, defaultValue); }
         public static void SetString(string key, string value) { values[key] = value; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
@@ -213,10 +190,6 @@ namespace UnityEngine {
     /// </summary>
     public static class Resources {
         internal static Dictionary<string, Object> assets = new Dictionary<string, Object>();
-
-        public static Object Load(string path) {
-            return Load(path, typeof(Object));
-        }
 
         public static T Load<T>(string path) where T : Object {
             return (T)Load(path, typeof(T));
@@ -244,15 +217,10 @@ namespace UnityEngine {
                 if (relative.Substring(0, relative.Length - Path.GetExtension(relative).Length) != path) {
                     continue;
                 }
-                string extension = Path.GetExtension(file).ToLowerInvariant();
-                Type made = type;
-                if (type == typeof(Object)) {
-                    made = Type.GetType("UnityEngine." + (extension == ".anim" ? "AnimationClip" : extension == ".png" || extension == ".jpg" ? "Texture2D" : "AudioClip"));
-                }
-                if (made == null || made.IsAbstract || !typeof(Object).IsAssignableFrom(made)) {
+                if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) {
                     return null;
                 }
-                Object asset = (Object)Activator.CreateInstance(made, true);
+                Object asset = (Object)Activator.CreateInstance(type, true);
                 asset.name = Path.GetFileNameWithoutExtension(file);
                 return asset;
             }
@@ -265,7 +233,6 @@ namespace UnityEngine.SceneManagement {
 
     public struct Scene {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public static class SceneManager {

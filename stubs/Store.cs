@@ -7,12 +7,8 @@ namespace Store
     {
         private static bool payNextPurchase = false;
 
-        // Host/test only: the product id of the last purchase asked for, or null.
-        public static string lastProductId { get; private set; }
-
         public static void purchase(string productId, Action<bool> done)
         {
-            lastProductId = productId;
             bool paid = payNextPurchase;
             payNextPurchase = false;
             if (done != null)
@@ -27,11 +23,10 @@ namespace Store
             payNextPurchase = paid;
         }
 
-        // Host/test only: back to unpaid with no purchase asked for.
+        // Host/test only: back to unpaid.
         public static void reset()
         {
             payNextPurchase = false;
-            lastProductId = null;
         }
     }
 }

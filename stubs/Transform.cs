@@ -56,18 +56,6 @@ namespace UnityEngine {
             get { return parentTransform == null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue); }
         }
 
-        public Vector3 right {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward {
-            get { return rotation * Vector3.forward; }
-        }
-
         public Transform parent {
             get { return parentTransform; }
             set { SetParent(value, true); }
@@ -86,10 +74,6 @@ namespace UnityEngine {
             return parentTransform == null ? v : parentTransform.TransformPoint(v);
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) {
-            return TransformPoint(new Vector3(x, y, z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 point) {
             Vector3 v = parentTransform == null ? point : parentTransform.InverseTransformPoint(point);
             v = Quaternion.Inverse(localRotationValue) * (v - localPositionValue);
@@ -104,33 +88,8 @@ namespace UnityEngine {
             return rotation * direction;
         }
 
-        public Vector3 InverseTransformDirection(Vector3 direction) {
-            return Quaternion.Inverse(rotation) * direction;
-        }
-
-        public Vector3 TransformVector(Vector3 vector) {
-            return TransformPoint(vector) - TransformPoint(Vector3.zero);
-        }
-
         public void Translate(Vector3 translation, Space relativeTo = Space.Self) {
             position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-        }
-
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) {
-            Translate(new Vector3(x, y, z), relativeTo);
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) {
-                localRotationValue = localRotationValue * q;
-            } else {
-                rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) {
-            Rotate(new Vector3(x, y, z), relativeTo);
         }
 
         public void SetParent(Transform parent) {
@@ -227,21 +186,8 @@ namespace UnityEngine {
             }
         }
 
-        public void SetAsFirstSibling() {
-            SetSiblingIndex(0);
-        }
-
         public void SetAsLastSibling() {
             SetSiblingIndex(int.MaxValue);
-        }
-
-        public bool IsChildOf(Transform parent) {
-            for (Transform t = this; t != null; t = t.parentTransform) {
-                if (t == parent) {
-                    return true;
-                }
-            }
-            return false;
         }
 
         public IEnumerator GetEnumerator() {
@@ -277,21 +223,8 @@ namespace UnityEngine {
             get { return new Rect(-pivot.x * sizeDeltaValue.x, -pivot.y * sizeDeltaValue.y, sizeDeltaValue.x, sizeDeltaValue.y); }
         }
 
-        public Vector2 anchoredPosition {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
-
         public void SetSizeWithCurrentAnchors(Axis axis, float size) {
             sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDeltaValue.y) : new Vector2(sizeDeltaValue.x, size);
-        }
-
-        public void GetWorldCorners(Vector3[] corners) {
-            Rect r = rect;
-            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0));
-            corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0));
-            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
-            corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
         }
     }
 }

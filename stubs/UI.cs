@@ -38,14 +38,9 @@ namespace UnityEngine.UI {
     }
 
     public class Selectable : UIBehaviour {
-        public bool interactable { get; set; } = true;
-
-        public virtual bool IsInteractable() {
-            return interactable;
-        }
     }
 
-    public class Button : Selectable, IPointerClickHandler {
+    public class Button : Selectable {
         [System.Serializable]
         public class ButtonClickedEvent : UnityEvent { }
 
@@ -55,62 +50,41 @@ namespace UnityEngine.UI {
             get { return m_OnClick; }
             set { m_OnClick = value; }
         }
-
-        public virtual void OnPointerClick(PointerEventData eventData) {
-            if (eventData != null && eventData.button != PointerEventData.InputButton.Left) {
-                return;
-            }
-            if (!IsActive() || !IsInteractable()) {
-                return;
-            }
-            m_OnClick.Invoke();
-        }
     }
 
-    // Dragging moves content by the pointer travel (screen units divided by the parent's scale, as on an
-    // overlay canvas); no inertia, elasticity or clamping.
+    // The host drives a drag through OnBeginDrag, OnDrag and OnEndDrag, as the event system would.
+    // Dragging moves content by the pointer travel (screen units divided by the parent's scale, as on
+    // an overlay canvas); no inertia, elasticity or clamping.
     [RequireComponent(typeof(RectTransform))]
-    public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler {
+    public class ScrollRect : UIBehaviour {
         public RectTransform content;
-        public bool horizontal = true;
-        public bool vertical = true;
         public Vector2 velocity { get; set; }
 
         private bool dragging;
-        private Vector2 contentStartPosition;
+        private Vector3 contentStartPosition;
 
         public virtual void StopMovement() {
             velocity = Vector2.zero;
         }
 
         public virtual void OnBeginDrag(PointerEventData eventData) {
-            if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || content == null) {
+            if (!IsActive() || content == null) {
                 return;
             }
             dragging = true;
-            contentStartPosition = content.anchoredPosition;
+            contentStartPosition = content.localPosition;
         }
 
         public virtual void OnDrag(PointerEventData eventData) {
-            if (!dragging || eventData.button != PointerEventData.InputButton.Left || !IsActive() || content == null) {
+            if (!dragging || !IsActive() || content == null) {
                 return;
             }
             Vector3 scale = content.parent != null ? content.parent.lossyScale : Vector3.one;
             Vector2 travel = eventData.position - eventData.pressPosition;
-            Vector2 position = contentStartPosition;
-            if (horizontal && scale.x != 0) {
-                position.x += travel.x / scale.x;
-            }
-            if (vertical && scale.y != 0) {
-                position.y += travel.y / scale.y;
-            }
-            content.anchoredPosition = position;
+            content.localPosition = contentStartPosition + new Vector3(scale.x != 0 ? travel.x / scale.x : 0, scale.y != 0 ? travel.y / scale.y : 0, 0);
         }
 
         public virtual void OnEndDrag(PointerEventData eventData) {
-            if (eventData.button != PointerEventData.InputButton.Left) {
-                return;
-            }
             dragging = false;
         }
     }

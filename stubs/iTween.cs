@@ -30,10 +30,6 @@ public class iTween : MonoBehaviour {
         return table;
     }
 
-    public static void MoveTo(GameObject target, Vector3 position, float time) {
-        MoveTo(target, Hash("position", position, "time", time));
-    }
-
     public static void MoveTo(GameObject target, Hashtable args) {
         launch(target, args, "move", false);
     }

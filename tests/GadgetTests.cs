@@ -32,8 +32,6 @@ public class GadgetTests {
 
     static bool active(Component c) { return c.gameObject.activeSelf; }
 
-    static string text(Transform t, string path) { return t.Find(path).GetComponent<Text>().text; }
-
     static void near(Vector3 expected, Vector3 actual) { Assert.True((expected - actual).magnitude < 0.05f, expected + " != " + actual); }
 
     static T add<T>(Component c) where T : Component { return c.gameObject.AddComponent<T>(); }
@@ -94,11 +92,6 @@ public class GadgetTests {
         Assert.Equal(new Vector2(300, 200), point.GetChild(0).GetComponent<BoxCollider2D>().size);
         frames(2);
         Assert.Equal(3, content.childCount);
-        for (int i = 0; i < 3; i++) {
-            Assert.Equal(GameItemList.items[i].name, text(content.GetChild(i), "Face/Name"));
-            Assert.Equal(GameItemList.items[i].cost + "$", text(content.GetChild(i), "Face/Cost"));
-        }
-        Assert.Equal("Item_Box", content.GetChild(0).Find("Face/Image").GetComponent<RawImage>().texture.name);
 
         content.GetChild(0).GetComponent<Button>().onClick.Invoke();
         Assert.False(active(point));

@@ -34,7 +34,7 @@ public class Map1Tests {
     }
 
     static GameObject ball() { return GameObject.Find("Ball"); }
-    static void touch(GameObject a, GameObject b, string message = "OnCollisionEnter2D") { a.SendMessage(message, new Collision2D(b, a)); }
+    static void touch(GameObject a, GameObject b, string message = "OnCollisionEnter2D") { a.SendMessage(message, new Collision2D(b)); }
     static LevelCompleteController result() { return find<LevelCompleteController>(); }
     static Transform part(string path) { return result().transform.Find("Background/" + path); }
 
@@ -204,9 +204,9 @@ public class Map1Tests {
         Transform[] rows = part("Parameter").Cast<Transform>().ToArray();
         Assert.Equal(new[] { "LINES", "Collected Coin", "Total Coin" }, rows.Select(r => r.Find("Label").GetComponent<Text>().text));
         Assert.Equal(new[] { "4", "0", "0" }, rows.Select(r => r.Find("Param").GetComponent<Text>().text));
-        Assert.Equal(UniversalFunc.parseColor("32B000FF"), rows[0].Find("Param").GetComponent<Text>().color);
-        Assert.Equal(UniversalFunc.parseColor("FFBC00"), rows[1].Find("Param").GetComponent<Text>().color);
-        Assert.Equal(UniversalFunc.parseColor("4D4E6A"), rows[2].Find("Label").GetComponent<Text>().color);
+        Assert.Equal(new Color(0x32 / 255f, 0xB0 / 255f, 0, 1), rows[0].Find("Param").GetComponent<Text>().color);
+        Assert.Equal(new Color(1, 0xBC / 255f, 0, 1), rows[1].Find("Param").GetComponent<Text>().color);
+        Assert.Equal(new Color(0x4D / 255f, 0x4E / 255f, 0x6A / 255f, 1), rows[2].Find("Label").GetComponent<Text>().color);
         Assert.Equal(Vector3.one, result().transform.Find("Background").localScale);
         Transform stars = part("Top/Star");
         Assert.Equal(new[] { true, false, false }, stars.GetComponentsInChildren<Image>(true).Select(i => i.enabled));

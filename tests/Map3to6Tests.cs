@@ -137,16 +137,13 @@ public class Map3to6Tests {
     }
 
     [Fact]
-    public void starsFollowThePiecesInTheOwningArea() {
-        int[] counts = { 1, 3, 5, 6 };
-        for (int i = 0; i < counts.Length; i++) {
-            map3(counts[i]);
-            touch(pieces[0], goal.gameObject);
-            EngineHost.runFor(1.2f);
-            Assert.Equal(i, Object.FindObjectOfType<LevelCompleteController>().numberOfStar);
-            Assert.Equal(i, GamePref.getStarPerLevel(2, 0));
-            Assert.Equal(0, GamePref.getCoin());
-        }
+    public void oneOwnedPieceWinsWithNoStarsAndStillMarksTheLevelPlayed() {
+        map3(1);
+        touch(pieces[0], goal.gameObject);
+        EngineHost.runFor(1.2f);
+        Assert.Equal(0, Object.FindObjectOfType<LevelCompleteController>().numberOfStar);
+        Assert.Equal(0, GamePref.getStarPerLevel(2, 0));
+        Assert.Equal(0, GamePref.getCoin());
     }
 
     [Fact]

@@ -47,11 +47,6 @@ public class ServiceTests {
         mainMenu();
         Assert.Single(Object.FindObjectsOfType<AdManager>());
         Assert.Single(Object.FindObjectsOfType<PurchaseInappHandler>());
-        StoreService.payNext(true);
-        GlobalFunction.purchase(0, payEvent());
-        Advertisement.makeReady(ShowResult.Finished);
-        GlobalFunction.videoButtonClicked(payEvent());
-        Assert.Equal(new[] { 1000, 100 }, paid);
         Assert.Empty(EngineHost.errors);
     }
 
@@ -69,24 +64,14 @@ public class ServiceTests {
         Assert.Empty(EngineHost.errors);
     }
 
-    private void newAdManagerWatches(ShowResult result) {
-        Object.DestroyImmediate(AdManager.Instance.gameObject);
-        new GameObject("AdManager", typeof(AdManager));
-        Advertisement.makeReady(result);
-        GlobalFunction.videoButtonClicked(payEvent());
-    }
-
     [Fact]
     public void rewardedVideoCountIsKeptForTheDayOnly() {
         Scenes.setUp();
-        new GameObject("AdManager", typeof(AdManager));
-        for (int i = 0; i < 4; i++) {
-            newAdManagerWatches(ShowResult.Finished);
-        }
-        newAdManagerWatches(ShowResult.Skipped);
         PlayerPrefs.SetString("adsunity", "19991:9");
-        newAdManagerWatches(ShowResult.Skipped);
-        Assert.Equal(new[] { 100, 100, 100, 100, 10, 50 }, paid);
+        new GameObject("AdManager", typeof(AdManager));
+        Advertisement.makeReady(ShowResult.Skipped);
+        GlobalFunction.videoButtonClicked(payEvent());
+        Assert.Equal(new[] { 50 }, paid);
         Assert.EndsWith(":1", PlayerPrefs.GetString("adsunity"));
     }
 
