@@ -32,7 +32,7 @@ public class AdManager : MonoBehaviour
     void Awake()
     {
         //make this gameobject can be found by instance property.
-        if (mInstance)
+        if (mInstance && mInstance != this)
         {
             // A second copy arriving with a new scene is removed so only the first instance
             // handles ads.

@@ -114,8 +114,12 @@ public class BicycleController : ControllableEngine
     {
         if (speed != 0)
         {
-            // Sound plays while the motor is driven and stops when the speed is zero.
-            audioSource.Play();
+            // Sound plays while the motor is driven and stops when the speed is zero; a clip
+            // already playing is not restarted.
+            if (!audioSource.isPlaying)
+            {
+                audioSource.Play();
+            }
         }
         else
         {

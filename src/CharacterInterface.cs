@@ -166,6 +166,10 @@ public class CharacterInterface : MonoBehaviour
 
     protected void _OnTriggerStay2D(Collider2D other)
     {
+        if (collisionStatus == CharacterStatus.Failed)
+        {
+            return;
+        }
         if (UniversalFunc.isExist(other.transform.tag, goalTags))
         {
             if (isInside(other.transform))
@@ -227,7 +231,8 @@ public class CharacterInterface : MonoBehaviour
     /// </summary>
     private bool isInside(Line minBound, Line maxBound)
     {
-        // This edits the Line passed in, which collidersBound creates fresh on every call.
+        // Widens a copy, so the Line passed in stays as it was for the reverse check.
+        maxBound = maxBound.cpy();
         maxBound.p1.x -= broaden;
         maxBound.p1.y -= broaden;
         maxBound.p2.x += broaden;

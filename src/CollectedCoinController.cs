@@ -13,7 +13,7 @@ public class CollectedCoinController : MonoBehaviour {
     bool destroyOnComplete = false) {
         
         // Clears earlier tweens so a repeated call does not compete with one still running.
-        var itweens = GetComponents<iTween>();
+        var itweens = coinsTransform.GetComponents<iTween>();
         foreach (var it in  itweens) {
             Destroy(it);
         }
@@ -33,6 +33,12 @@ public class CollectedCoinController : MonoBehaviour {
             iTween.MoveTo(child.gameObject,iTween.Hash(
                 "position",new Vector3(0,0,0),
                 "islocal",true,
+                "easeType","linear",
+                "time",childDuration
+            ));
+            iTween.ScaleTo(child.gameObject,iTween.Hash(
+                "x",childScale,
+                "y",childScale,
                 "easeType","linear",
                 "time",childDuration
             ));

@@ -101,9 +101,10 @@ public class GameMap_LevelPanelController : MonoBehaviour {
         UnityEvent applyEvent = new UnityEvent();
         applyEvent.AddListener(()=>{applyPreopenLevel();});
 		var panelController = UniGOFunc.getParent(transform, typeof(Canvas)).Find("AskPanel").GetComponent<AskPanelController>();
-		// This listener is added each time a request opens, so the Close button gathers one more
-		// listener per request.
-		panelController.transform.Find("Close").GetComponent<Button>().onClick.AddListener(cancelPreopenLevel);
+		// Removed before it is added, so the Close button holds this listener only once.
+		Button close = panelController.transform.Find("Close").GetComponent<Button>();
+		close.onClick.RemoveListener(cancelPreopenLevel);
+		close.onClick.AddListener(cancelPreopenLevel);
 		panelController.showPanel(new AskPanelController.ButtonProperties[]{new AskPanelController.ButtonProperties("OK",applyEvent)}, false,new string[]{"Board/LevelName","Unlock the level "+(levelID+1)+" right now!"});
 
     }
@@ -151,6 +152,7 @@ public class GameMap_LevelPanelController : MonoBehaviour {
         // pages stay between the clamp buffers.
         levelLayout.transform.SetSiblingIndex(layout.transform.parent.childCount - preLayoutIndex - 2);
         levelLayout.name = "LevelLayout0";
+        levelLayout.SetSizeWithCurrentAnchors (RectTransform.Axis.Horizontal, layoutWidth);
         RectTransform[] result = new RectTransform[length];
         for (int i = 0; i < length; i++) {
             result[i] = Instantiate(prefab, levelLayout) as RectTransform;

@@ -48,7 +48,12 @@ public class GoalController : MonoBehaviour
 
     protected void OnTriggerExit2D(Collider2D other)
     {
-        _OnTriggerStay2D(other);
+        // A hunter leaving the trigger is no longer in it, whatever its own status still says.
+        if (UniversalFunc.isExist(other.transform.tag, hunterTags))
+        {
+            inTrigger = false;
+            updateAnimation();
+        }
     }
 
     private void _OnTriggerStay2D(Collider2D other)

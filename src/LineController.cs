@@ -18,9 +18,8 @@ public class LineController : MonoBehaviour
     void FixedUpdate()
     {
         if (!fall) {
-            // -2× pushes against gravity with twice its force, so the net pull points upward.
-            // Physics.gravity is the 3D setting.
-            rigidbody.AddForce(-2 * Physics.gravity * rigidbody.gravityScale * rigidbody.mass);
+            // -2× pushes against the 2D gravity with twice its force, so the net pull points upward.
+            rigidbody.AddForce(-2 * Physics2D.gravity * rigidbody.gravityScale * rigidbody.mass);
         }
     }
 

@@ -83,7 +83,7 @@ public class RubberController : MonoBehaviour {
         }
         var distance = lossVelocity.magnitude;
         // The preview uses the bullet's gravityScale so the path bends like its fall.
-        suggestline.GetComponent<SuggestController>().UpdateLine(lossVelocity, Physics.gravity * bullet.GetComponent<Rigidbody2D>().gravityScale, distance, suggestLength);
+        suggestline.GetComponent<SuggestController>().UpdateLine(lossVelocity, Physics2D.gravity * bullet.GetComponent<Rigidbody2D>().gravityScale, distance, suggestLength);
         line.GetComponent<Rubber_LineController>().UpdateLine(static1, static2, ball);
     }
 
@@ -96,16 +96,17 @@ public class RubberController : MonoBehaviour {
         // Adds time rather than setting it, so quick repeated shots extend the redraw.
         updateLine += 2;
         ballforce.force = Vector2.zero;
+        // Nothing fires while the bullet is reloading.
         if (bullet.gameObject.activeInHierarchy) {
             bullet.gameObject.SetActive(false);
             StartCoroutine(reactiveBullet(bulletLoadTime));
+            Vector2 lossVelocity = (Vector2)(static1.position - mousePosition + (static2.position - mousePosition));
+            lossVelocity *= velocityScaleRatio;
+            if (lossVelocity.magnitude > maxForce) {
+                lossVelocity = Vector2.ClampMagnitude(lossVelocity, maxForce);
+            }
+            bulletGo(mousePosition, lossVelocity);
         }
-        Vector2 lossVelocity = (Vector2)(static1.position - mousePosition + (static2.position - mousePosition));
-        lossVelocity *= velocityScaleRatio;
-        if (lossVelocity.magnitude > maxForce) {
-            lossVelocity = Vector2.ClampMagnitude(lossVelocity, maxForce);
-        }
-        bulletGo(mousePosition, lossVelocity);
         suggestline.gameObject.SetActive(false);
     }
 

@@ -57,7 +57,7 @@ public class RunnableObjectController : MonoBehaviour
         // Start loads and pauses the song, so nothing plays until play() is called.
         setAudio(song);
         Map2P2Function.instance.runnableObject = this;
-        road = FindObjectOfType<RoadController>();
+        RoadController road = FindObjectOfType<RoadController>();
         // Requires a Canvas ancestor; the camera-follow bounds are measured against its rect.
         canvas = UniGOFunc.getParent(transform, typeof(Canvas)).GetComponent<RectTransform>();
         if (road != null)
@@ -193,7 +193,7 @@ public class RunnableObjectController : MonoBehaviour
         // Camera follow: each frame, pan by part of the offset that would put the runner back
         // inside the margins.
         Vector2 offset = getTooLimited(transform.position, road.rectTransform.TransformPoint(road.boundMin), road.rectTransform.TransformPoint(road.boundMax), canvas.TransformPoint(canvas.rect.min), canvas.TransformPoint(canvas.rect.max), clamp, maxPadding);
-        if (offset.x < 0)
+        if (offset == Vector2.zero)
         {
             return;
         }

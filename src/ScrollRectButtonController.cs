@@ -138,7 +138,7 @@ public class ScrollRectButtonController : MonoBehaviour {
         // Time grows only with the fifth root of speed, so a fast fling ends up only a little
         // further than a slow one.
         float t = Mathf.Abs(Mathf.Pow(Mathf.Abs(velocityX), 0.2f) / slowDownSpeed);
-        float dist = velocityX * t + (slowDownSpeed * t * t) / (2.0f);
+        float dist = velocityX * t + UniversalFunc.laydau(velocityX) * (slowDownSpeed * t * t) / (2.0f);
         scrollRect.StopMovement();
         stopiTween();
         float time = dragMaximumTime;

@@ -20,8 +20,8 @@ public class StickmanController : ControllableEngine
         }
     }
 
-    // Update is called once per frame
-    void Update()
+    // Force is added per physics step, so the push does not depend on frame rate.
+    void FixedUpdate()
     {
         rigidBody.AddForce(new Vector2(currentForce, 0));
         // A maxVelocity of 0 or less turns the speed limit off.

@@ -25,16 +25,17 @@ public class TextValueCountTo : MonoBehaviour {
     }
 
     void Update() {
-        // Idle once time reaches duration; both start at zero, so nothing runs before the first
-        // newValueTo.
-        if (time < duration) {
+        // Idle once time reaches duration and the target is shown; all start at zero, so nothing
+        // runs before the first newValueTo, and a zero duration writes the target at once.
+        if (time < duration || currentValue != valueTo) {
             time += Time.deltaTime;
             if (time >= duration) {
                 currentValue = valueTo;
                 text.text = valueTo.ToString();
             } else {
                 float valueDiff = valueTo - currentValue;
-                float timeRemain = duration - time;
+                // The time left as this frame began, so the step never passes the target.
+                float timeRemain = duration - time + Time.deltaTime;
                 // Each frame covers the same fraction of the remaining gap as of the remaining
                 // time, which makes the change linear. Example: gap 100 with 0.5 s left and a 0.05
                 // s frame adds 10.

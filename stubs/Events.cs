@@ -44,6 +44,7 @@ namespace UnityEngine.Events {
     [Serializable]
     public class UnityEvent : UnityEventBase {
         public void AddListener(UnityAction call) { addCall(call); }
+        public void RemoveListener(UnityAction call) { calls.Remove(call); }
         public void addPersistentListener(UnityAction call) { addPersistentCall(call); }
         public void Invoke() { invokeAll(); }
     }

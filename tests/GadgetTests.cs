@@ -148,6 +148,8 @@ public class GadgetTests {
         near(new Vector2(0, -200), shot.transform.position);
         Assert.True(shot.simulated && active(shot) && shot.transform.parent == canvas);
         Assert.False(active(bullet) || active(suggest));
+        mouse(0, 0, -100); mouse(2, 0, -300);
+        Assert.Single(Object.FindObjectsOfType<Rigidbody2D>(), r => r.name == "Bullet(Clone)");
         runFor(1.1f);
         Assert.True(active(bullet));
         Assert.Empty(errors);
@@ -212,6 +214,11 @@ public class GadgetTests {
         Input.acceleration = new Vector3(-3, -4, 0);
         runFor(1);
         near(new Vector2(-5, 0), man.GetComponent<Rigidbody2D>().velocity);
+        // While physics is paused (as when a line is drawn) no force builds up.
+        Time.timeScale = 0;
+        man.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+        runFor(0.5f);
+        Assert.Equal(Vector2.zero, man.GetComponent<Rigidbody2D>().velocity);
         Assert.Empty(errors);
     }
 

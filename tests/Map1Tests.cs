@@ -167,6 +167,11 @@ public class Map1Tests {
         play(0, 1);
         HunterController hunter = ball().GetComponent<HunterController>();
         Collider2D goal = GameObject.Find("Goal").GetComponent<Collider2D>();
+        // A goal smaller than the ball, one unit past its edge, is inside within broaden.
+        hunter.broaden = 5;
+        ball().transform.position = Vector3.zero;
+        ball().SendMessage("OnTriggerStay2D", box("Goal", 6, 0, 30, 30).GetComponent<Collider2D>());
+        Assert.Equal(CharacterInterface.CharacterStatus.Satisfy, hunter.collisionStatus);
         ball().transform.position = new Vector3(340, -200, 0);
         ball().SendMessage("OnTriggerStay2D", goal);
         Assert.Equal(CharacterInterface.CharacterStatus.Normal, hunter.collisionStatus);
@@ -181,6 +186,8 @@ public class Map1Tests {
         Assert.Equal(CharacterInterface.CharacterStatus.Satisfy, hunter.collisionStatus);
         touch(ball(), box("Spike", 0, 0, 10, 10));
         touch(ball(), goal.gameObject);
+        hunter.triggerInside = true;
+        ball().SendMessage("OnTriggerExit2D", goal);
         Assert.Equal(CharacterInterface.CharacterStatus.Failed, hunter.collisionStatus);
         EngineHost.frames(2);
         Assert.Null(find<GameStateController>());

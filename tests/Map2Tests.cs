@@ -12,10 +12,19 @@ public class Map2Tests {
         return c.gameObject.AddComponent<M2P2_LineCounterController>();
     }
 
-    static void tile(Transform road, float x, float y, float px = 0.5f, float py = 0.5f) {
+    static RectTransform tile(Transform road, float x, float y, float px = 0.5f, float py = 0.5f) {
         RectTransform t = Scenes.ui("Tile", road);
         t.pivot = new Vector2(px, py);
         t.localPosition = new Vector3(x + (px - 0.5f) * 100, y + (py - 0.5f) * 100, 0);
+        return t;
+    }
+
+    static bool roadLast;
+
+    /// <summary>The road, its tiles also listed in childs as the scene holds them.</summary>
+    static void road(Transform play) {
+        RectTransform road = Scenes.ui("Road", play);
+        road.gameObject.AddComponent<RoadController>().childs = new[] { tile(road, 0, 0), tile(road, 100, 0), tile(road, 200, 0, 1, 1), tile(road, 200, 100), tile(road, 200, 200) };
     }
 
     /// <summary>
@@ -30,14 +39,11 @@ public class Map2Tests {
         game.levelComplete = Resources.Load<LevelCompleteController>("LevelComplete");
         game.upperCanvas = canvas.GetComponent<Canvas>();
         RectTransform play = Scenes.ui("Playing", game.transform);
-        // The road starts before the runner and places it (RunnableObjectController.setRoad).
-        RectTransform road = Scenes.ui("Road", play);
-        tile(road, 0, 0);
-        tile(road, 100, 0);
-        tile(road, 200, 0, 1, 1);
-        tile(road, 200, 100);
-        tile(road, 200, 200);
-        road.gameObject.AddComponent<RoadController>();
+        // The road starts before the runner and places it (RunnableObjectController.setRoad),
+        // unless roadLast.
+        if (!roadLast) {
+            road(play);
+        }
         Scenes.ui("Star", play, typeof(CircleCollider2D), typeof(Map2P2StarManager)).GetComponent<Map2P2StarManager>().hunterTags = new[] { "Player" };
         Scenes.ui("Bomb", play, typeof(CircleCollider2D), typeof(Map2_BoomController));
         RectTransform runner = Scenes.ui("RunnableObject", play, typeof(AudioSource), typeof(CircleCollider2D));
@@ -46,6 +52,9 @@ public class Map2Tests {
         run.line = Scenes.ui("Line", play, typeof(LineRenderer)).GetComponent<LineRenderer>();
         run.cameraSpeed = new Vector2(100, 100);
         run.maxPadding = new Vector2(1000, 1000);
+        if (roadLast) {
+            road(play);
+        }
         Scenes.button("Tap", canvas).onClick.addPersistentListener(run.turn);
 
         Map2PlayingController c = play.gameObject.AddComponent<Map2PlayingController>();
@@ -67,6 +76,7 @@ public class Map2Tests {
 
     static void begin() {
         Scenes.setUp();
+        roadLast = false;
         EngineHost.registerScene("Map2_Playing2", map2Scene);
     }
 
@@ -141,6 +151,16 @@ public class Map2Tests {
         Assert.Equal(1, result.numberOfStar);
         Assert.Equal("0", result.parameters[1].value);
         Assert.Equal(1, GamePref.getStarPerLevel(1, 2));
+
+        // A runner that starts before its road is still placed on it, and the view follows the
+        // runner past the left margin.
+        roadLast = true;
+        open();
+        Assert.Equal(2, runner().line.numPositions);
+        runner().clamp = new Vector2(700, 0);
+        tap();
+        EngineHost.frame();
+        Assert.True(runner().transform.parent.position.x > 0);
         Assert.Empty(EngineHost.errors);
     }
 

@@ -305,6 +305,10 @@ public class MenuTests {
         EngineHost.runFor(0.5f);
         Assert.Equal("200", number.text);
         Assert.Equal(80, coins.addedCoin);
+        GamePref.addCoin(-50);
+        coins.updateUI(0f, 0f);
+        EngineHost.frames(3);
+        Assert.Equal("150", number.text);
 
         coins.showShopCoin();
         ShopCoinController shop = find<ShopCoinController>();

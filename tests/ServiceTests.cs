@@ -43,6 +43,10 @@ public class ServiceTests {
     [Fact]
     public void adAndStoreHandlersStayOneAcrossSceneLoads() {
         Scenes.setUp();
+        // A script reads Instance while the scene loads, before the manager's own Awake.
+        EngineHost.build(() => { new GameObject("AdManager", typeof(AdManager)); Assert.NotNull(AdManager.Instance); });
+        EngineHost.frame();
+        Assert.Single(Object.FindObjectsOfType<AdManager>());
         mainMenu();
         mainMenu();
         Assert.Single(Object.FindObjectsOfType<AdManager>());
