@@ -8,8 +8,8 @@ using UnityEngine.UI;
 public class BicycleController : ControllableEngine
 {
     public Vector2 maxVelocity = new Vector2(55, 2000);
-    private Transform body, fontwheel, backwheel;
-    private Joint2D fontWheelJoint;
+    private Transform body, frontwheel, backwheel;
+    private Joint2D frontWheelJoint;
     private Joint2D backWheelJoint;
     private Rigidbody2D rigidBody;
     private Rigidbody2D frontWheelRigidBody;
@@ -30,38 +30,38 @@ public class BicycleController : ControllableEngine
         // Child order is fixed: body first, then back wheel, then front wheel.
         body = transform.GetChild(0);
         backwheel = transform.GetChild(1);
-        fontwheel = transform.GetChild(2);
+        frontwheel = transform.GetChild(2);
         backWheelJoint = backwheel.GetComponent<HingeJoint2D>();
-        fontWheelJoint = fontwheel.GetComponent<HingeJoint2D>();
+        frontWheelJoint = frontwheel.GetComponent<HingeJoint2D>();
         // Each wheel may use a hinge joint or a wheel joint; the hinge is preferred.
         if (backWheelJoint == null)
         {
             backWheelJoint = backwheel.GetComponent<WheelJoint2D>();
         }
-        if (fontWheelJoint == null)
+        if (frontWheelJoint == null)
         {
-            fontWheelJoint = fontwheel.GetComponent<WheelJoint2D>();
+            frontWheelJoint = frontwheel.GetComponent<WheelJoint2D>();
         }
         rigidBody = body.GetComponent<Rigidbody2D>();
-        frontWheelRigidBody = fontwheel.GetComponent<Rigidbody2D>();
+        frontWheelRigidBody = frontwheel.GetComponent<Rigidbody2D>();
         backWheelRigidbody = backWheelJoint.GetComponent<Rigidbody2D>();
         controller = FindObjectOfType<DriveController>();
         // Wheel contact flags: a wheel is "freeing" while it touches nothing.
-        CollisionEnterExitCallback colliderBackWheel = fontwheel.gameObject.AddComponent<CollisionEnterExitCallback>();
-        colliderBackWheel.onEnter.AddListener((Collision2D _) =>
+        CollisionEnterExitCallback colliderFrontWheel = frontwheel.gameObject.AddComponent<CollisionEnterExitCallback>();
+        colliderFrontWheel.onEnter.AddListener((Collision2D _) =>
         {
             frontWheelFreeing = false;
         });
-        colliderBackWheel.onExit.AddListener((Collision2D _) =>
+        colliderFrontWheel.onExit.AddListener((Collision2D _) =>
         {
             frontWheelFreeing = true;
         });
-        CollisionEnterExitCallback colliderFontWheel = backwheel.gameObject.AddComponent<CollisionEnterExitCallback>();
-        colliderFontWheel.onEnter.AddListener((Collision2D _) =>
+        CollisionEnterExitCallback colliderBackWheel = backwheel.gameObject.AddComponent<CollisionEnterExitCallback>();
+        colliderBackWheel.onEnter.AddListener((Collision2D _) =>
         {
             backWheelFreeing = false;
         });
-        colliderFontWheel.onExit.AddListener((Collision2D _) =>
+        colliderBackWheel.onExit.AddListener((Collision2D _) =>
         {
             backWheelFreeing = true;
         });
@@ -133,13 +133,13 @@ public class BicycleController : ControllableEngine
         {
             setMotorSpeed(backWheelJoint as WheelJoint2D, speed);
         }
-        if ((fontWheelJoint as HingeJoint2D) != null)
+        if ((frontWheelJoint as HingeJoint2D) != null)
         {
-            setMotorSpeed(fontWheelJoint as HingeJoint2D, speed);
+            setMotorSpeed(frontWheelJoint as HingeJoint2D, speed);
         }
         else
         {
-            setMotorSpeed(fontWheelJoint as WheelJoint2D, speed);
+            setMotorSpeed(frontWheelJoint as WheelJoint2D, speed);
         }
     }
 
@@ -169,13 +169,13 @@ public class BicycleController : ControllableEngine
             jointMotorBackWheel = (backWheelJoint as WheelJoint2D).motor;
         }
         JointMotor2D jointMotorFrontWheel;
-        if ((fontWheelJoint as HingeJoint2D) != null)
+        if ((frontWheelJoint as HingeJoint2D) != null)
         {
-            jointMotorFrontWheel = (fontWheelJoint as HingeJoint2D).motor;
+            jointMotorFrontWheel = (frontWheelJoint as HingeJoint2D).motor;
         }
         else
         {
-            jointMotorFrontWheel = (fontWheelJoint as WheelJoint2D).motor;
+            jointMotorFrontWheel = (frontWheelJoint as WheelJoint2D).motor;
         }
         float absSpeedBackWheel = Mathf.Abs(jointMotorBackWheel.motorSpeed), absSpeedFrontWheel = Mathf.Abs(jointMotorFrontWheel.motorSpeed);
         // Returns the motor speed with the larger magnitude, keeping its sign.

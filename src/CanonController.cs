@@ -57,17 +57,17 @@ public class CanonController : MonoBehaviour
         {
             return;
         }
-        Vector2 angle = mouseAngle();
-        float newAngle = clamp(Angle(angle) + 90, 0, 360);
+        Vector2 direction = mouseVector();
+        float newAngle = clamp(Angle(direction) + 90, 0, 360);
         if (Mathf.Abs(validAngle - newAngle) > validAngleLimit)
         {
             // deviate
         }
-        frame.rotation = UniversalFunc.vector2toQuaternion(angle, -90);
+        frame.rotation = UniversalFunc.vector2toQuaternion(direction, -90);
         BulletController bulletController = suggestLine.GetComponent<BulletController>();
         SuggestController suggestController = suggestLine.GetComponent<SuggestController>();
         // Example: min 5, scale 2 and a drag of 10 give 25, capped at maximumVelocity.
-        float length = Mathf.Min(maximumVelocity, minimumVelocity + mouseAngle().magnitude * touchMagnitudeScale);
+        float length = Mathf.Min(maximumVelocity, minimumVelocity + mouseVector().magnitude * touchMagnitudeScale);
         suggestController.UpdateLine(bullet.GetComponent<BulletController>().getVelocity(90) * length, Physics2D.gravity * bullet.GetComponent<Rigidbody2D>().gravityScale, length, suggestLength);
     }
 
@@ -81,7 +81,7 @@ public class CanonController : MonoBehaviour
         // Nothing fires while the bullet is reloading, though the drag state is still reset.
         if (bullet.gameObject.activeInHierarchy)
         {
-            float length = Mathf.Min(maximumVelocity, minimumVelocity + mouseAngle().magnitude * touchMagnitudeScale);
+            float length = Mathf.Min(maximumVelocity, minimumVelocity + mouseVector().magnitude * touchMagnitudeScale);
             bullet.GetComponent<BulletController>().go(length, bulletTag);
             shooted++;
             bullet.gameObject.SetActive(false);
@@ -101,7 +101,7 @@ public class CanonController : MonoBehaviour
         }
     }
 
-    private Vector2 mouseAngle()
+    private Vector2 mouseVector()
     {
         return Camera.main.ScreenToWorldPoint(Input.mousePosition) - transform.position;
     }

@@ -71,9 +71,9 @@ public class DailyBonusController : MonoBehaviour {
         text.text = coinsOfDays[dayID] +" COINS!";
         addCoin = coinsOfDays[dayID];
         for(int ix = 0; ix < numberOfDay; ix ++) {
-            var new_ = Instantiate(itemsParent,day,"Day " + (ix + 1),coinsOfDays[ix] + " Coins",ix == dayID);
+            var newDay = instantiateDay(itemsParent,day,"Day " + (ix + 1),coinsOfDays[ix] + " Coins",ix == dayID);
             if (ix == dayID) {
-                moveFrom = new_;
+                moveFrom = newDay;
             }
         }
     }
@@ -81,7 +81,7 @@ public class DailyBonusController : MonoBehaviour {
     /// <summary>
     /// Today's item shows only "Collected"; the other items show the day name and coin amount.
     /// </summary>
-    Transform Instantiate(Transform parent,Transform day,string dayname,string coinsOfDay,bool isCollected) {
+    Transform instantiateDay(Transform parent,Transform day,string dayname,string coinsOfDay,bool isCollected) {
         var newDay = Transform.Instantiate(day,parent);
         var title = newDay.FindChild("Title");
         var coinsText = newDay.FindChild("CoinsOfThisDay");

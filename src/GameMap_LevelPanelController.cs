@@ -31,20 +31,20 @@ public class GameMap_LevelPanelController : MonoBehaviour {
         var levelsPanel = transform.FindChild("Levels").GetComponent<RectTransform>();
 
         var levelLayout = levelsPanel.transform.FindChild("LevelLayout").GetComponent<RectTransform>();
-        var levelPrefabs = levelLayout.transform.GetChild(0).GetComponent<RectTransform>();
+        var levelPrefab = levelLayout.transform.GetChild(0).GetComponent<RectTransform>();
         // The item template is detached so it is not counted as a layout child, then destroyed
         // once the clones are built.
-        levelPrefabs.SetParent(null);
+        levelPrefab.SetParent(null);
 
         // The layout width is scaled to the panel as a share of a 1280-wide reference.
         float ratio = levelLayout.rect.width / 1280;
         float layoutWidth = ratio * rectTransform.rect.width;
 
-        var levelPrefab = generateChildOfChild(levelPrefabs, levelLayout, levelsPanel, layoutWidth, mapInformations[mapID].numberOfLevel, itemPerLayout);
+        var levelButtons = generateChildOfChild(levelPrefab, levelLayout, levelsPanel, layoutWidth, mapInformations[mapID].numberOfLevel, itemPerLayout);
         bool open = true;
         int lastLevel = -1;
-        for (int i = 0; i < levelPrefab.Length; i++) {
-            levelPrefab[i].name = "Level " + (i + 1);
+        for (int i = 0; i < levelButtons.Length; i++) {
+            levelButtons[i].name = "Level " + (i + 1);
             int star = GamePref.getStarPerLevel(mapID, i);
 
             // Open levels run on until the first unplayed level past the preopen count whose
@@ -53,14 +53,14 @@ public class GameMap_LevelPanelController : MonoBehaviour {
                 open = false;
             
             // A level with stars, or one bought (-2), stays open even after the run has closed.
-            var isOpent = open || star != -1;
+            var isOpen = open || star != -1;
             
-            levelPrefab[i].GetComponent<GameMap_LevelButtonController>().setInform(i, star, isOpent);
-            var button = levelPrefab[i].transform.FindChild("Button").GetComponent<Button>();
+            levelButtons[i].GetComponent<GameMap_LevelButtonController>().setInform(i, star, isOpen);
+            var button = levelButtons[i].transform.FindChild("Button").GetComponent<Button>();
 
             // Copied so each lambda captures its own index rather than the loop variable.
             int newi = i;
-            if(isOpent)
+            if(isOpen)
                 button.onClick.AddListener(() => { openLevel(newi); });
             else
                 button.onClick.AddListener(() => { requestPreopenLevel(newi); });
@@ -68,10 +68,10 @@ public class GameMap_LevelPanelController : MonoBehaviour {
             lastLevel = star;
         }
         // The stored last-played level must be below numberOfLevel, or this index throws.
-        lastPlayLevel = levelPrefab[lastPlayLevelID];
+        lastPlayLevel = levelButtons[lastPlayLevelID];
 
         Destroy(levelLayout.gameObject);
-        Destroy(levelPrefabs.gameObject);
+        Destroy(levelPrefab.gameObject);
 
         // Equal padding on both sides lets the first and last pages sit centred.
         float bufferWidth = (rectTransform.rect.width - layoutWidth - 2 * scrollRect.content.GetComponent<HorizontalLayoutGroup>().spacing) / 2;

@@ -163,15 +163,14 @@ public class GameSceneList: MonoBehaviour {
         }
 
         /// <summary>
-        /// Adds levels that use a different scene and prefab prefix. The first argument is stored
-        /// as LevelInformation.levelScene and the second as its prefix, the other way round from
-        /// their parameter names. Returns this so calls can be chained.
+        /// Adds levels that use a different scene and prefab prefix. Returns this so calls can be
+        /// chained.
         /// </summary>
-        public MapInformation addLevel(string levelPrefabName, string levelScene, int[] levelIDs,bool naturalize=false){
+        public MapInformation addLevel(string levelScene, string levelPrefabPrefix, int[] levelIDs,bool naturalize=false){
             int preLength = specialLevel.Length;
             Array.Resize(ref specialLevel, specialLevel.Length + levelIDs.Length);
             for(var i = 0; i < levelIDs.Length; i++){
-                specialLevel[preLength + i] = new LevelInformation(levelPrefabName, levelScene, levelIDs[i]+(naturalize ? -1 : 0));
+                specialLevel[preLength + i] = new LevelInformation(levelScene, levelPrefabPrefix, levelIDs[i]+(naturalize ? -1 : 0));
             }
             return this;
         }

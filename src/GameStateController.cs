@@ -95,13 +95,13 @@ public class GameStateController : MonoBehaviour {
     /// 0.
     /// </summary>
     public int getCurrentStar() {
-        LineManager lm = FindObjectOfType<LineManager>();
-        float StarNumber = lm.lineCount;
-        if (StarNumber <= 1) {
+        LineManager lineManager = FindObjectOfType<LineManager>();
+        float lineCount = lineManager.lineCount;
+        if (lineCount <= 1) {
             return 3;
-        } else if (StarNumber <= 3) {
+        } else if (lineCount <= 3) {
             return 2;
-        } else if (StarNumber <= 5) {
+        } else if (lineCount <= 5) {
             return 1;
         }
         return 0;

@@ -43,7 +43,7 @@ public class LevelHintController : MonoBehaviour
         handPrefab = Resources.Load("HintHand", typeof(Transform)) as Transform;
         lineRendererPrefab = Resources.Load("HintLineRenderer", typeof(Transform)) as Transform;
 
-        List<Transform> tranform = new List<Transform>();
+        List<Transform> hintChildren = new List<Transform>();
         for (int i = 0; i < transform.childCount; i++)
         {
             // The name test ignores case, so "Line1" and "HAND" both match.
@@ -51,10 +51,10 @@ public class LevelHintController : MonoBehaviour
                 || transform.GetChild(i).name.ToLower().Contains("hand")
                 || transform.GetChild(i).name.ToLower().Contains("button"))
             {
-                tranform.Add(transform.GetChild(i));
+                hintChildren.Add(transform.GetChild(i));
             }
         }
-        childs = tranform.ToArray();
+        childs = hintChildren.ToArray();
 
         for (int i = 0; i < childs.Length; i++)
         {

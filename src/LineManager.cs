@@ -210,7 +210,7 @@ public class LineManager : MonoBehaviour
         RaycastHit2D[] hit2d = Physics2D.LinecastAll(from, to);
         float lineDistance = -1;
         // A default hit has a null collider, which callers take to mean nothing blocks the path.
-        RaycastHit2D closetHit = new RaycastHit2D();
+        RaycastHit2D closestHit = new RaycastHit2D();
         foreach (RaycastHit2D hit in hit2d)
         {
             // Ignores the line being drawn and any throughable tag.
@@ -220,11 +220,11 @@ public class LineManager : MonoBehaviour
                 if (lineDistance == -1 || lineDistance > tmpdist)
                 {
                     lineDistance = tmpdist;
-                    closetHit = hit;
+                    closestHit = hit;
                 }
             }
         }
-        return closetHit;
+        return closestHit;
     }
 
     private bool compare(Vector3 vec1, Vector3 vec2)

@@ -99,11 +99,11 @@ public class ScrollRectButtonController : MonoBehaviour {
         this.scrollRect.StopMovement();
         stopiTween();
         RectTransform child = scrollRect.content.GetChild(id).GetComponent<RectTransform>();
-        Vector2 childMidPos = getCenterPosition();
-        Vector2 centerPos = getMidPosition(child);
+        Vector2 centerPos = getCenterPosition();
+        Vector2 childMidPos = getMidPosition(child);
         // MoveBy is relative, so the shift is the gap between the viewport centre and the chosen
         // child's centre.
-        float dist = (childMidPos - centerPos).x;
+        float dist = (centerPos - childMidPos).x;
         iTween.MoveBy(scrollRect.content.gameObject,
             iTween.Hash("x", dist, "easeType", "easeOutExpo", "time", duration));
     }
