@@ -43,8 +43,8 @@ public class AdManager : MonoBehaviour
             mInstance = this;
             Advertisement.Initialize(gameID, false);
             //Reward
-            string a = PlayerPrefs.GetString("adsunity", string.Empty);
-            if(a.Equals(string.Empty))
+            string saved = PlayerPrefs.GetString("adsunity", string.Empty);
+            if(saved.Equals(string.Empty))
             {
                 numbercalladsunity = 0;
                 // Date is year, month and day run together without padding, e.g. 2024, 3, 15 gives
@@ -55,13 +55,13 @@ public class AdManager : MonoBehaviour
             else
             {
                 string today = DateTime.Now.Year.ToString() + string.Empty + DateTime.Now.Month.ToString() + string.Empty + DateTime.Now.Day;
-                string getDate = a.Split(':')[0];
+                string getDate = saved.Split(':')[0];
                 
                 // The stored count is kept only for the same day, so rewards drop back to full on
                 // a new day.
                 if(today.Equals(getDate))
                 {
-                    numbercalladsunity = int.Parse(a.Split(':')[1]);
+                    numbercalladsunity = int.Parse(saved.Split(':')[1]);
                 }
                 else
                 {

@@ -26,16 +26,16 @@ public class DailyBonusController : MonoBehaviour {
     void Start() {
         // Cycles through the 7 entries: a count of 9 gives index 2, which is 150 coins. A negative
         // count stays negative under %, and that removes the panel.
-        var toDayS = GamePref.todayRewardCount() % coinsOfDays.Length ;
-        if (toDayS < 0) {
+        var dayID = GamePref.todayRewardCount() % coinsOfDays.Length ;
+        if (dayID < 0) {
             Destroy(gameObject);
             return;
         }
 
         // The coins are granted before any UI, so closing the panel does not affect the reward.
-        GamePref.addCoin(coinsOfDays[toDayS]);
+        GamePref.addCoin(coinsOfDays[dayID]);
 
-        todayCount = toDayS;
+        todayCount = dayID;
         if (moveTo == null) {
             var targetBoard = (CoinBoardController) FindObjectOfType(typeof(CoinBoardController));
             if (targetBoard != null) {
@@ -45,7 +45,7 @@ public class DailyBonusController : MonoBehaviour {
         var numberOfText = transform.Find("Panel/Content/NumberOfCoin/NumberOfCoin").GetComponent<Text>();
         var itemsParent = transform.Find("Panel/Content/Items");
         var day = itemsParent.Find("Day");
-        todayIsDay(numberOfText,itemsParent,day,toDayS,coinsOfDays.Length);
+        todayIsDay(numberOfText,itemsParent,day,dayID,coinsOfDays.Length);
         // "Day" is only a template; the copies are made before it is removed.
         Destroy(day.gameObject);
 

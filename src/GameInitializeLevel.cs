@@ -28,8 +28,8 @@ public class GameInitializeLevel : MonoBehaviour {
         GameGlobalEnviroment.mapID = mapsID;
         GameGlobalEnviroment.levelID = levelID;
 
-        GameSceneList.MapInformation external = maps[mapsID];
-        string prefabName = external.getLevelPrefab(levelID);
+        GameSceneList.MapInformation map = maps[mapsID];
+        string prefabName = map.getLevelPrefab(levelID);
 
 	    // The object is switched off while UpdatePrefab is added and prefabName set, so it only
 	    // wakes once its name is filled in.

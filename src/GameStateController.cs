@@ -58,22 +58,22 @@ public class GameStateController : MonoBehaviour {
         LineManager lineManager = FindObjectOfType<LineManager>();
         gameCompleted = true;
         int starNumber = getCurrentStar();
-        int x = coinManager.addedCoin;
-        int y = GamePref.getCoin();
+        int collectedCoin = coinManager.addedCoin;
+        int totalCoin = GamePref.getCoin();
         int lineNumber = lineManager.lineCount;
         // Progress is saved before the summary is shown.
-        prefUpdate(starNumber, x);
+        prefUpdate(starNumber, collectedCoin);
         Transform complete = Instantiate(levelComplete, upperCanvas);
-        LevelCompleteController lcc = complete.GetComponent<LevelCompleteController>();
-        GameSceneList.MapInformation[] gsls = GameSceneList.mapsInformation;
-        GameSceneList.MapInformation external = gsls[GameGlobalEnviroment.mapID];
+        LevelCompleteController levelCompleteController = complete.GetComponent<LevelCompleteController>();
+        GameSceneList.MapInformation[] maps = GameSceneList.mapsInformation;
+        GameSceneList.MapInformation map = maps[GameGlobalEnviroment.mapID];
         // On the last level of a map the summary hides the next level button.
-        lcc.levelFinish = GameGlobalEnviroment.levelID >= (external.numberOfLevel - 1);
-        lcc.numberOfStar = starNumber;
-        lcc.parameters = new LevelCompleteController.LevelComplete_Parameter[] {
+        levelCompleteController.levelFinish = GameGlobalEnviroment.levelID >= (map.numberOfLevel - 1);
+        levelCompleteController.numberOfStar = starNumber;
+        levelCompleteController.parameters = new LevelCompleteController.LevelComplete_Parameter[] {
             new LevelCompleteController.LevelComplete_Parameter("LINES",value:lineNumber.ToString(),valueColor:"32B000FF"),
-            new LevelCompleteController.LevelComplete_Parameter("Collected Coin",value:x.ToString()),
-            new LevelCompleteController.LevelComplete_Parameter("Total Coin",value:y.ToString())
+            new LevelCompleteController.LevelComplete_Parameter("Collected Coin",value:collectedCoin.ToString()),
+            new LevelCompleteController.LevelComplete_Parameter("Total Coin",value:totalCoin.ToString())
         };
         counter.stopCount();
         // Destroys this controller, so Update stops and the result cannot change afterwards.
@@ -115,17 +115,17 @@ public class GameStateController : MonoBehaviour {
         LineManager lineManager = FindObjectOfType<LineManager>();
         gameCompleted = true;
         int starNumber = 0; // that bai
-        int x = coinManager.addedCoin;
-        int y = GamePref.getCoin();
+        int collectedCoin = coinManager.addedCoin;
+        int totalCoin = GamePref.getCoin();
         int lineNumber = lineManager.lineCount;
         Transform complete = Instantiate(levelComplete, upperCanvas);
-        LevelCompleteController lcc = complete.GetComponent<LevelCompleteController>();
-        lcc.win = false;
-        lcc.numberOfStar = starNumber;
-        lcc.parameters = new LevelCompleteController.LevelComplete_Parameter[] {
+        LevelCompleteController levelCompleteController = complete.GetComponent<LevelCompleteController>();
+        levelCompleteController.win = false;
+        levelCompleteController.numberOfStar = starNumber;
+        levelCompleteController.parameters = new LevelCompleteController.LevelComplete_Parameter[] {
             new LevelCompleteController.LevelComplete_Parameter("LINES",value:lineNumber.ToString(),valueColor:"32B000FF"),
-            new LevelCompleteController.LevelComplete_Parameter("Collected Coin",value:x.ToString()),
-            new LevelCompleteController.LevelComplete_Parameter("Total Coin",value:y.ToString())
+            new LevelCompleteController.LevelComplete_Parameter("Collected Coin",value:collectedCoin.ToString()),
+            new LevelCompleteController.LevelComplete_Parameter("Total Coin",value:totalCoin.ToString())
         };
         counter.stopCount();
         Destroy(gameObject);

@@ -22,12 +22,12 @@ public class Map3_GameStateController : MonoBehaviour
 
     class Map3_GameCompleteParameter
     {
-        public int numberOfStar, collectedCoint, collectedWood;
+        public int numberOfStar, collectedCoin, collectedWood;
 
-        public Map3_GameCompleteParameter(int numberOfStar, int collectedCoint, int collectedWood)
+        public Map3_GameCompleteParameter(int numberOfStar, int collectedCoin, int collectedWood)
         {
             this.numberOfStar = numberOfStar;
-            this.collectedCoint = collectedCoint;
+            this.collectedCoin = collectedCoin;
             this.collectedWood = collectedWood;
         }
     }
@@ -77,14 +77,14 @@ public class Map3_GameStateController : MonoBehaviour
         var coinController = GameObject.Find("CoinManager").GetComponent<CoinController>();
         gameCompleted = true;
         Map3_GameCompleteParameter parameter = getCurrentParameter();
-        int addedCoin = parameter.collectedCoint;
+        int addedCoin = parameter.collectedCoin;
         // The total shown is the current coins plus this level's bonus.
         int totalCoin = coinController.currentCoin + addedCoin;
         prefUpdate(parameter.numberOfStar, addedCoin);
         var tf = Instantiate(levelComplete, upperCanvas);
         LevelCompleteController levelCompleteController = tf.GetComponent<LevelCompleteController>();
-        var GAME_LIST = GameSceneList.mapsInformation;
-        var currentMap = GAME_LIST[GameGlobalEnviroment.mapID];
+        var maps = GameSceneList.mapsInformation;
+        var currentMap = maps[GameGlobalEnviroment.mapID];
         // Marks the last level of the map, counting levels from zero.
         levelCompleteController.levelFinish = (GameGlobalEnviroment.levelID >= currentMap.numberOfLevel - 1);
         levelCompleteController.numberOfStar = parameter.numberOfStar;

@@ -16,7 +16,7 @@ public class Map4_TriggerGoalConroller : MonoBehaviour {
     bool[] isHuntersIdle;
     bool[] isHuntersOn;
     public bool checkPosition = true;
-    bool[] isHunterOn2;
+    bool[] isHuntersInCanvas;
     RectTransform canvas;
 
     [NonSerialized]
@@ -42,16 +42,16 @@ public class Map4_TriggerGoalConroller : MonoBehaviour {
     }
 
     void updateHunters() {
-        var us = UniGOFunc.getAllGameObjectbyTags(hunterTags);
-        hunters = new Rigidbody2D[us.Length];
-        isHuntersIdle = new bool[us.Length];
-        isHuntersOn = new bool[us.Length];
-        isHunterOn2 = new bool[us.Length];
-        for(int ix = 0; ix < us.Length; ix ++) {
-            hunters[ix] = us[ix].GetComponent<Rigidbody2D>();
+        var hunterObjects = UniGOFunc.getAllGameObjectbyTags(hunterTags);
+        hunters = new Rigidbody2D[hunterObjects.Length];
+        isHuntersIdle = new bool[hunterObjects.Length];
+        isHuntersOn = new bool[hunterObjects.Length];
+        isHuntersInCanvas = new bool[hunterObjects.Length];
+        for(int ix = 0; ix < hunterObjects.Length; ix ++) {
+            hunters[ix] = hunterObjects[ix].GetComponent<Rigidbody2D>();
             isHuntersIdle[ix] = true;
             isHuntersOn[ix] = true;
-            isHunterOn2[ix] = true;
+            isHuntersInCanvas[ix] = true;
         }
     }
 
@@ -67,7 +67,7 @@ public class Map4_TriggerGoalConroller : MonoBehaviour {
             var hunterPos = ((Vector2) hunters[ix].transform.TransformPoint(hunters[ix].GetComponent<RectTransform>().rect.center));
             isHuntersOn[ix] = hunterPos.y >= selfPos.y;
             // 10 units of slack below the canvas bottom before a hunter counts as gone.
-            isHunterOn2[ix] = hunterPos.y >= botPos.y - 10; // offset
+            isHuntersInCanvas[ix] = hunterPos.y >= botPos.y - 10; // offset
         }
     }
 
@@ -107,7 +107,7 @@ public class Map4_TriggerGoalConroller : MonoBehaviour {
     bool isForceNotAvailableForPlay() {
         if (hunters == null || hunters.Length == 0)
             return false;
-        foreach(var onTrigger in isHunterOn2) {
+        foreach(var onTrigger in isHuntersInCanvas) {
             if(onTrigger)
             return false;
         }
@@ -117,13 +117,13 @@ public class Map4_TriggerGoalConroller : MonoBehaviour {
         updateIdle();
         updateUnder();
         var allIdle = isAllIdle();
-        var avlb = !isNotAvailableForPlay();
+        var availableForPlay = !isNotAvailableForPlay();
         if (!checkPosition)
-            avlb = true;
-        var avlb2 = isForceNotAvailableForPlay();
+            availableForPlay = true;
+        var forceNotAvailableForPlay = isForceNotAvailableForPlay();
         // Fails at once if every hunter is off the canvas, or once things settle if every hunter
         // sits below the goal's centre. Either case needs no hunter to be owned.
-        if ((ownedHunters.Count == 0 && avlb2) || (ownedHunters.Count == 0 && allIdle && !avlb)) {
+        if ((ownedHunters.Count == 0 && forceNotAvailableForPlay) || (ownedHunters.Count == 0 && allIdle && !availableForPlay)) {
             conditionOver.isAvailableForGameOver = true;
         } else {
             conditionOver.isAvailableForGameOver = false;

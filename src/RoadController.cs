@@ -51,12 +51,12 @@ public class RoadController : MonoBehaviour
             }
         }
 	    
-        foreach (var rectTransfrom in childs)
+        foreach (var tile in childs)
 	    {
-	      if (rectTransfrom.rect.Contains(rectTransfrom.InverseTransformPoint(position)))
+	      if (tile.rect.Contains(tile.InverseTransformPoint(position)))
 	       {
-	         lastRectTransform = rectTransfrom;
-	         return rectTransfrom;
+	         lastRectTransform = tile;
+	         return tile;
 	        }
 	    }
 	    return null;

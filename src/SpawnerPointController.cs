@@ -28,10 +28,10 @@ public class SpawnerPointController : MonoBehaviour {
             hideMe();
             return;
         }
-        var temp = genTransform;
+        var target = genTransform;
         // Cleared first, so a second click before setGenTransform only closes the panel.
         genTransform = null;
-        var update = temp.gameObject.AddComponent<UpdatePrefab>();
+        var update = target.gameObject.AddComponent<UpdatePrefab>();
         update.resizeByPrefab = false;
         // The target is rebuilt from the chosen item's prefab, keeping its own size.
         update.prefabName = itemc.item.prefab;
