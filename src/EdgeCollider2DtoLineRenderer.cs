@@ -16,7 +16,7 @@ public class EdgeCollider2DtoLineRenderer : MonoBehaviour
         lineRenderer.numPositions = edge_collider.pointCount;
         for (int i = 0; i < lineRenderer.numPositions; i++)
         {
-            lineRenderer.SetPosition(i, (Vector3)edge_collider.points[i]);
+            lineRenderer.SetPosition(i, edge_collider.points[i]);
         }
 
         Transform dotcham = GameObject.Find("dotcham").transform;

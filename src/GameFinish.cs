@@ -21,7 +21,7 @@ public class GameFinish : MonoBehaviour {
         prefUpdate(numberOfStar,collectedCoin);
 
         var levelCompleteUIPrefab = Resources.Load("LevelComplete",typeof(Transform)) as Transform;
-        var newLevelComplete = Instantiate(levelCompleteUIPrefab,upperCanvas) as Transform;
+        var newLevelComplete = Instantiate(levelCompleteUIPrefab,upperCanvas);
         var levelCompleteController = newLevelComplete.GetComponent<LevelCompleteController>();
         var maps = GameSceneList.mapsInformation;
         var map = maps[GameGlobalEnviroment.mapID];
@@ -82,7 +82,7 @@ public class GameFinish : MonoBehaviour {
         var numberOfLine = lineManager.lineCount;
 
         var levelCompleteUIPrefab = Resources.Load("LevelComplete",typeof(Transform)) as Transform;
-        var newLevelComplete = Instantiate(levelCompleteUIPrefab,upperCanvas) as Transform;
+        var newLevelComplete = Instantiate(levelCompleteUIPrefab,upperCanvas);
         var levelCompleteController = newLevelComplete.GetComponent<LevelCompleteController>();
         levelCompleteController.win = false;
         levelCompleteController.numberOfStar = numberOfStar;

@@ -61,7 +61,7 @@ public class LevelHintController : MonoBehaviour
             EdgeCollider2D edge_collider = childs[i].GetComponent<EdgeCollider2D>();
             if (edge_collider != null)
             {
-                Transform debugLine = Instantiate(lineRendererPrefab, transform) as Transform;
+                Transform debugLine = Instantiate(lineRendererPrefab, transform);
                 debugLine.GetComponent<RectTransform>().anchorMax = childs[i].GetComponent<RectTransform>().anchorMax;
                 debugLine.GetComponent<RectTransform>().anchorMin = childs[i].GetComponent<RectTransform>().anchorMin;
                 debugLine.GetComponent<RectTransform>().pivot = childs[i].GetComponent<RectTransform>().pivot;
@@ -74,7 +74,7 @@ public class LevelHintController : MonoBehaviour
                 lineRenderer.numPositions = edge_collider.pointCount;
                 for (int j = 0; j < lineRenderer.numPositions; j++)
                 {
-                    lineRenderer.SetPosition(j, (Vector3)edge_collider.points[j]);
+                    lineRenderer.SetPosition(j, edge_collider.points[j]);
                 }
 
                 // Destroys the whole source GameObject, not only the collider; the rendered copy
@@ -87,7 +87,7 @@ public class LevelHintController : MonoBehaviour
 
         // The hand is spawned under canvas_2, which HintButtonController has to set before
         // activation.
-        hand = Instantiate(handPrefab, new Vector3(0,0,canvas_2.position.z), handPrefab.rotation, canvas_2) as Transform;
+        hand = Instantiate(handPrefab, new Vector3(0,0,canvas_2.position.z), handPrefab.rotation, canvas_2);
         // Index 0 draws the hand behind the other canvas_2 children.
         hand.SetSiblingIndex(0);
         handController = hand.GetComponent<LevelHintHandController>();

@@ -172,7 +172,7 @@ public class M2P2_LineCounterController : MonoBehaviour
     public static void recharge(){
         int time = getRechargeTimeDistance ();
         // Whole periods earned, e.g. 400 s elapsed with 180 s per turn gives 2.
-        int lineNumber = Mathf.FloorToInt ((float)(time / rechargeTime));
+        int lineNumber = Mathf.FloorToInt (time / rechargeTime);
         PlayerPrefs.SetInt (lineKey, Mathf.Min (lines, getAvailableLines () + lineNumber));
         long currentTime = DateTime.Now.Ticks / 10000000;
         // Keeps the leftover part of a period, e.g. 400 s leaves 40 s already counted toward the

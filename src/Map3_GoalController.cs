@@ -113,10 +113,10 @@ public class Map3_GoalController : MonoBehaviour
     private bool isCollide(Collider2D collider1, Collider2D collider2)
     {
         Vector2 min1, min2, max1, max2;
-        min1 = (Vector2)collider1.bounds.min;
-        min2 = (Vector2)collider2.bounds.min;
-        max1 = (Vector2)collider1.bounds.max;
-        max2 = (Vector2)collider2.bounds.max;
+        min1 = collider1.bounds.min;
+        min2 = collider2.bounds.min;
+        max1 = collider1.bounds.max;
+        max2 = collider2.bounds.max;
         // Touching edges count as overlapping.
         return max1.x >= min2.x && min1.x <= max2.x && max1.y >= min2.y && min1.y <= max2.y;
     }

@@ -80,7 +80,7 @@ public class MapsPanelController : MonoBehaviour {
     }
 
     Vector2 getMidPosition(RectTransform transform) {
-        return (Vector2)transform.TransformPoint
+        return transform.TransformPoint
         (transform.rect.min + (transform.rect.max - transform.rect.min) / 2);
 
     }
@@ -102,7 +102,7 @@ public class MapsPanelController : MonoBehaviour {
         {
             if (board != null) {
                 // With too few coins, the coin board is shaken and nothing is spent.
-                iTween.ShakePosition(board.gameObject,(Vector2) new Vector2(8,8),0.5f);
+                iTween.ShakePosition(board.gameObject,new Vector2(8,8),0.5f);
             }
         } else {
             GamePref.setMapPreOpen(mapID);

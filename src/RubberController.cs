@@ -75,7 +75,7 @@ public class RubberController : MonoBehaviour {
         ball.position = mousePosition;
         // Sums the vectors from the pointer to both anchors, so the shot goes opposite the pull.
         // Anchors at (-1,0) and (1,0) with the pointer at (0,-2) give (0,4) before scaling.
-        Vector2 lossVelocity = (Vector2)((static1.position - mousePosition) + (static2.position - mousePosition));
+        Vector2 lossVelocity = (static1.position - mousePosition) + (static2.position - mousePosition);
         lossVelocity *= velocityScaleRatio;
         if (lossVelocity.magnitude > maxForce) {
             // Keeps the direction and caps the length at maxForce.
@@ -100,7 +100,7 @@ public class RubberController : MonoBehaviour {
         if (bullet.gameObject.activeInHierarchy) {
             bullet.gameObject.SetActive(false);
             StartCoroutine(reactiveBullet(bulletLoadTime));
-            Vector2 lossVelocity = (Vector2)(static1.position - mousePosition + (static2.position - mousePosition));
+            Vector2 lossVelocity = static1.position - mousePosition + (static2.position - mousePosition);
             lossVelocity *= velocityScaleRatio;
             if (lossVelocity.magnitude > maxForce) {
                 lossVelocity = Vector2.ClampMagnitude(lossVelocity, maxForce);
@@ -122,7 +122,7 @@ public class RubberController : MonoBehaviour {
     }
 
     private void bulletGo(Vector2 position, Vector2 velocity) {
-        var newBullet = GameObject.Instantiate(bullet, position, bullet.rotation) as Transform;
+        var newBullet = GameObject.Instantiate(bullet, position, bullet.rotation);
         // The copy takes the template's world scale as its local scale before it is reparented.
         newBullet.transform.localScale = bullet.lossyScale;
         newBullet.SetParent(transform.parent);

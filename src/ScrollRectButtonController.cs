@@ -115,13 +115,13 @@ public class ScrollRectButtonController : MonoBehaviour {
     }
 
     public Vector2 getCenterPosition() {
-        Vector2 ret = (Vector2)scrollRect.transform.TransformPoint(scrollRect.transform.GetComponent<RectTransform>().rect.center);
+        Vector2 ret = scrollRect.transform.TransformPoint(scrollRect.transform.GetComponent<RectTransform>().rect.center);
         return ret;
     }
 
     private Vector2 getMidPosition(RectTransform transform) {
         // Centre of the rect in world space, which stays correct for pivots other than the middle.
-        Vector2 ret = (Vector2)transform.transform.TransformPoint(transform.rect.min + ((transform.rect.max - transform.rect.min) / 2f));
+        Vector2 ret = transform.transform.TransformPoint(transform.rect.min + ((transform.rect.max - transform.rect.min) / 2f));
         return ret;
     }
 

@@ -68,7 +68,7 @@ public class SpawnerPane : MonoBehaviour {
     }
 
 	private void Update () {
-        Vector2 mousePosition = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector2 mousePosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
         // A new drag starts only when none is in progress.
         if (Input.GetMouseButtonDown(0) && touching == null) {

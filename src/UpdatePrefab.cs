@@ -25,7 +25,7 @@ public class UpdatePrefab : MonoBehaviour {
             Destroy(child.gameObject);
         }
 
-        GameObject instance = Instantiate(prefab, transform) as GameObject;
+        GameObject instance = Instantiate(prefab, transform);
 
         RectTransform own = GetComponent<RectTransform>();
         RectTransform inst = instance.GetComponent<RectTransform>();
