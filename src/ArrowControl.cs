@@ -16,7 +16,6 @@ public class ArrowControl : MonoBehaviour
     void Update()
     {
         Rigidbody2D rigidBody2D = GetComponent<Rigidbody2D>();
-        Collider2D collider2D = GetComponent<Collider2D>();
         if (rigidBody2D.simulated && collideTime <= 0 && colliding <= 0 && rigidBody2D.angularVelocity <= 20)
         {
             Quaternion rotation = UniversalFunc.vector2toQuaternion(rigidBody2D.velocity, -90);

@@ -64,7 +64,6 @@ public class CanonController : MonoBehaviour
             // deviate
         }
         frame.rotation = UniversalFunc.vector2toQuaternion(direction, -90);
-        BulletController bulletController = suggestLine.GetComponent<BulletController>();
         SuggestController suggestController = suggestLine.GetComponent<SuggestController>();
         // Example: min 5, scale 2 and a drag of 10 give 25, capped at maximumVelocity.
         float length = Mathf.Min(maximumVelocity, minimumVelocity + mouseVector().magnitude * touchMagnitudeScale);

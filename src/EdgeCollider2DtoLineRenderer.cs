@@ -19,7 +19,6 @@ public class EdgeCollider2DtoLineRenderer : MonoBehaviour
             lineRenderer.SetPosition(i, edge_collider.points[i]);
         }
 
-        Transform dotcham = GameObject.Find("dotcham").transform;
         RectTransform dot2d = GameObject.Find("dot2d").GetComponent<RectTransform>();
 
         FuncMoveAction.moveToPoints(dot2d, FuncMoveAction.transformPoint(transform, edge_collider.points), 5, 0);

@@ -43,7 +43,6 @@ public class GameFinish : MonoBehaviour {
     /// </summary>
     void prefUpdate(int starNumber,int coinNumber) {
         var preNumberofStar = Mathf.Max(GamePref.getStarPerLevel(GameGlobalEnviroment.mapID,GameGlobalEnviroment.levelID) ,0);
-        var nowNumberOfStar = starNumber;
         // Equal counts add 0, and a lower score leaves the stored stars unchanged.
         if(preNumberofStar <= starNumber) {
             GamePref.addStar(GameGlobalEnviroment.mapID,GameGlobalEnviroment.levelID,starNumber - preNumberofStar);

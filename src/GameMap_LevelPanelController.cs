@@ -19,10 +19,8 @@ public class GameMap_LevelPanelController : MonoBehaviour {
         var rectTransform = GetComponent<RectTransform>();
         var mapInformations = GameSceneList.mapsInformation;
 
-        // The global map and level IDs are clamped into range; levelID is then reset to -1 after
-        // being read.
+        // The global map ID is clamped into range, and levelID is reset to -1.
         int mapID = Mathf.Max(0, Mathf.Min(GameGlobalEnviroment.mapID, mapInformations.Length - 1));
-        int levelID = Mathf.Max(0, Mathf.Min(GameGlobalEnviroment.levelID, mapInformations[mapID].numberOfLevel - 1));
         GameGlobalEnviroment.mapID = mapID;
         GameGlobalEnviroment.levelID = -1;
 

@@ -142,8 +142,7 @@ public static class GamePref {
     }
 
     public static Boolean isUnActiveObject(string name) {
-        Boolean result = PlayerPrefs.GetInt(objKey + name, 0) == 1 ? true : false;
-        return result;
+        return PlayerPrefs.GetInt(objKey + name, 0) == 1 ? true : false;
     }
 
     public static Boolean isMapPreOpen(int mapID){

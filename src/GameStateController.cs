@@ -84,7 +84,6 @@ public class GameStateController : MonoBehaviour {
         // An unset level is taken as zero stars; only the gain over the saved best is added.
         // Example: best 1, now 3 adds 2.
         int saveStarNumber = Mathf.Max(GamePref.getStarPerLevel(GameGlobalEnviroment.mapID, GameGlobalEnviroment.levelID), 0);
-        int addCoin = starNumber;
         if (saveStarNumber <= starNumber) {
             GamePref.addStar(GameGlobalEnviroment.mapID, GameGlobalEnviroment.levelID, starNumber - saveStarNumber);
         }

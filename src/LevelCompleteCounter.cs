@@ -35,10 +35,6 @@ public class LevelCompleteCounter : MonoBehaviour {
         anim.Play(countingAnimation,-1,0f);
         // Drops any older hide timer before the fresh three second one starts.
         StopAllCoroutines();
-
-        AnimatorStateInfo animatorInfo = anim.GetCurrentAnimatorStateInfo(0);
-        AnimatorClipInfo[] currentClips = anim.GetCurrentAnimatorClipInfo(0);
-        float currentClipTime = currentClips[0].clip.length * animatorInfo.normalizedTime;
         StartCoroutine(autoDeactive(3f));
     }
 

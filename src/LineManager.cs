@@ -43,7 +43,6 @@ public class LineManager : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Transform _transform = UniGOFunc.getParent(transform, typeof(Canvas));
         magnifyController = FindObjectOfType<MagnifyController>();
         transform.position = new Vector3(0, 0, transform.position.z);
     }
@@ -90,7 +89,6 @@ public class LineManager : MonoBehaviour
             if (dis > 3 && !startpointisIgnore)
             {
                 bool isCollider = false;
-                Line line = new Line(lastpoint, mousePos);
                 float lineDistance = -1;
 
                 RaycastHit2D hit2d = linecast(lastpoint, mousePos, throughableTags);

@@ -7,7 +7,6 @@ public class Map1_SelectLevelButtons : MonoBehaviour {
 	void Awake(){
 		var mapInformations = GameSceneList.mapsInformation;
 		int mapID = Mathf.Max(0, Mathf.Min(GameGlobalEnviroment.mapID, mapInformations.Length - 1));
-		int levelID = Mathf.Max(0, Mathf.Min(GameGlobalEnviroment.levelID, mapInformations[mapID].numberOfLevel - 1));
 		GameGlobalEnviroment.mapID = mapID;
 		GameGlobalEnviroment.levelID = -1;
 		var backgroundMusics = mapInformations[mapID].backgroundMusics;

@@ -37,9 +37,6 @@ public class SP_ButtonController : MonoBehaviour {
         // The canvas is looked up once, on first use.
         if (canvas == null) canvas = UniGOFunc.getParent(transform, typeof(Canvas)).GetComponent<RectTransform>();
 
-        var maxRect = (Vector2)recttransform.TransformPoint(targetTransform.rect.max);
-        var minRect = (Vector2)recttransform.TransformPoint(targetTransform.rect.min);
-
         var canvasRect = (Vector2)canvas.TransformPoint(canvas.rect.max);
         
 

@@ -115,14 +115,12 @@ public class ScrollRectButtonController : MonoBehaviour {
     }
 
     public Vector2 getCenterPosition() {
-        Vector2 ret = scrollRect.transform.TransformPoint(scrollRect.transform.GetComponent<RectTransform>().rect.center);
-        return ret;
+        return scrollRect.transform.TransformPoint(scrollRect.transform.GetComponent<RectTransform>().rect.center);
     }
 
     private Vector2 getMidPosition(RectTransform transform) {
         // Centre of the rect in world space, which stays correct for pivots other than the middle.
-        Vector2 ret = transform.transform.TransformPoint(transform.rect.min + ((transform.rect.max - transform.rect.min) / 2f));
-        return ret;
+        return transform.TransformPoint(transform.rect.min + ((transform.rect.max - transform.rect.min) / 2f));
     }
 
     private void onBeginDrag() {

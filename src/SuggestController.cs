@@ -27,7 +27,6 @@ public class SuggestController : MonoBehaviour {
 
     //time, velocity, a -> x
     public Vector2[] movementToPoint(int number, float time, Vector2 velocity, Vector2 acceleration, Vector2 offset) {
-        var oneTime = time / number;
         var array = new Vector2[number + 1];
         // Both ends are included, so number 10 yields 11 points.
         for (int i = 0; i <= number; i++) {

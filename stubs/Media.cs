@@ -154,28 +154,14 @@ namespace UnityEngine {
 
     public struct AnimatorStateInfo {
         private string stateName;
-        private float stateTime;
 
-        internal AnimatorStateInfo(string name, float normalizedTime) {
+        internal AnimatorStateInfo(string name) {
             stateName = name;
-            stateTime = normalizedTime;
         }
-
-        public float normalizedTime { get { return stateTime; } }
 
         public bool IsName(string name) {
             return stateName != null && (name == stateName || name == "Base Layer." + stateName);
         }
-    }
-
-    public struct AnimatorClipInfo {
-        private AnimationClip m_Clip;
-
-        internal AnimatorClipInfo(AnimationClip clip) {
-            m_Clip = clip;
-        }
-
-        public AnimationClip clip { get { return m_Clip; } }
     }
 
     // One layer of named states; the first state added is the default state. Transitions are not
@@ -226,15 +212,7 @@ namespace UnityEngine {
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
-            return new AnimatorStateInfo(currentState, currentTime);
-        }
-
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) {
-            AnimationClip clip;
-            if (currentState == null || !states.TryGetValue(currentState, out clip) || clip == null) {
-                return new AnimatorClipInfo[0];
-            }
-            return new AnimatorClipInfo[] { new AnimatorClipInfo(clip) };
+            return new AnimatorStateInfo(currentState);
         }
 
         private float currentClipLength() {

@@ -233,7 +233,6 @@ public class GadgetTests {
         var line = new GameObject("Line", typeof(EdgeCollider2D), typeof(LineRenderer));
         line.transform.position = new Vector3(200, -200, 0);
         line.GetComponent<EdgeCollider2D>().points = new[] { new Vector2(0, 0), new Vector2(30, 40), new Vector2(60, 0) };
-        new GameObject("dotcham");
         var dot = ui("dot2d", canvas);
         line.AddComponent<EdgeCollider2DtoLineRenderer>();
         frame();
