@@ -143,8 +143,7 @@ public class M2P2_LineCounterController : MonoBehaviour
         // running.
         if (num >= lines)
         {
-            // Ticks divided by ten million gives whole seconds.
-            long currentTime = DateTime.Now.Ticks / 10000000;
+            long currentTime = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
             PlayerPrefs.SetString(timeKey, currentTime.ToString());
         }
 
@@ -162,7 +161,7 @@ public class M2P2_LineCounterController : MonoBehaviour
         PlayerPrefs.SetInt(lineKey, Mathf.Max(0, num + number));
         if (num >= lines && getRechargeTimeDistance() >= rechargeTime)
         {
-            long currentTime = DateTime.Now.Ticks / 10000000;
+            long currentTime = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
             PlayerPrefs.SetString(timeKey, currentTime.ToString());
         }
 
@@ -174,7 +173,7 @@ public class M2P2_LineCounterController : MonoBehaviour
         // Whole periods earned, e.g. 400 s elapsed with 180 s per turn gives 2.
         int lineNumber = Mathf.FloorToInt (time / rechargeTime);
         PlayerPrefs.SetInt (lineKey, Mathf.Min (lines, getAvailableLines () + lineNumber));
-        long currentTime = DateTime.Now.Ticks / 10000000;
+        long currentTime = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
         // Keeps the leftover part of a period, e.g. 400 s leaves 40 s already counted toward the
         // next turn.
         PlayerPrefs.SetString (timeKey, (currentTime - (time % rechargeTime)).ToString());
@@ -182,7 +181,7 @@ public class M2P2_LineCounterController : MonoBehaviour
     }
 
     public static int getRechargeTimeDistance(){
-        long currentTime = DateTime.Now.Ticks / 10000000;
+        long currentTime = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
         // With no saved time, it behaves as if a full period has passed.
         long time = long.Parse (PlayerPrefs.GetString (timeKey, (currentTime - rechargeTime).ToString()));
         return (int)(currentTime - time);

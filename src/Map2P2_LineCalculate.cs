@@ -104,8 +104,7 @@ public class Map2P2_LineCalculate : MonoBehaviour
     }
 
     private static long currentTime(){
-        // Ticks divided by ten thousand gives milliseconds.
-        return DateTime.Now.Ticks / 10000;
+        return DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
     }
     
     
