@@ -32,7 +32,7 @@ public class CharacterInterface : MonoBehaviour
         // Registers with the game state controllers found under the parent Canvas, only for the
         // roles that have tags set.
         GameStateController levelStateController = UniGOFunc.getParent(transform, typeof(Canvas)).GetComponentInChildren<GameStateController>();
-        if (levelStateController != null && levelStateController != null)
+        if (levelStateController != null)
         {
             if (goalTags != null && goalTags.Length != 0)
             {

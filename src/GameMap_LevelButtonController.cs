@@ -24,7 +24,6 @@ public class GameMap_LevelButtonController : MonoBehaviour {
             setImage(main, _levelEnabled);
         } else { //Khóa
             setImage(starImage, starSprite[0]);
-            setImage(starImage, starSprite[0]);
             setImage(main, _levelLocked);
         }
 

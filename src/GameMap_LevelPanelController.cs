@@ -81,7 +81,7 @@ public class GameMap_LevelPanelController : MonoBehaviour {
         lastPlayLevel.gameObject.AddComponent<ContentDimensionChangeCallBack>().onChange.AddListener(()=>{levelPositionChange();});
 
         if(mapInformations[mapID].numberOfLevel <= itemPerLayout){
-            var buttons = base.transform.Find("Button");
+            var buttons = transform.Find("Button");
             buttons.Find("Left").gameObject.SetActive(false);
             buttons.Find("Right").gameObject.SetActive(false);
         }

@@ -75,11 +75,11 @@ public static class GamePref {
 
     public static bool isHintOpened(int mapID, int levelID) {
         string hintKeyPerLevel = hintKey + mapID + "." + levelID;
-        return PlayerPrefs.GetInt(hintKeyPerLevel, 0) == 1 ? true : false;
+        return PlayerPrefs.GetInt(hintKeyPerLevel, 0) == 1;
     }
 
     public static bool isSoundEnable() {
-        var enable = PlayerPrefs.GetInt(soundKey, 1) == 1 ? true : false;
+        var enable = PlayerPrefs.GetInt(soundKey, 1) == 1;
         AudioListener.volume = enable ? 1 : 0;
         return enable;
     }
@@ -124,7 +124,7 @@ public static class GamePref {
         string keyCount = dailyRewardKey + "Count";
         string key = dailyRewardKey + date;
 
-        Boolean rewarded = PlayerPrefs.GetInt(key, 0) == 1 ? true : false;
+        Boolean rewarded = PlayerPrefs.GetInt(key, 0) == 1;
         if (rewarded)
             return -1;
         else {
@@ -142,7 +142,7 @@ public static class GamePref {
     }
 
     public static Boolean isUnActiveObject(string name) {
-        return PlayerPrefs.GetInt(objKey + name, 0) == 1 ? true : false;
+        return PlayerPrefs.GetInt(objKey + name, 0) == 1;
     }
 
     public static Boolean isMapPreOpen(int mapID){

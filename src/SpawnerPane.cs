@@ -90,7 +90,7 @@ public class SpawnerPane : MonoBehaviour {
                     // The pane hides while dragging and is shown again on release.
                     buttonController.setToShow(false);
                 }
-            } else if (UniGOFunc.isRectOverlapPoint(button, mousePosition) || UniGOFunc.isRectOverlapPoint(button, mousePosition)) {
+            } else if (UniGOFunc.isRectOverlapPoint(button, mousePosition)) {
 
             } else if(buttonController.isShowing()) {
                 //hide it, because not need click spawner
