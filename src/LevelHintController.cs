@@ -61,15 +61,15 @@ public class LevelHintController : MonoBehaviour
             EdgeCollider2D edge_collider = childs[i].GetComponent<EdgeCollider2D>();
             if (edge_collider != null)
             {
-                Transform debugLine = Instantiate(lineRendererPrefab, transform);
-                debugLine.GetComponent<RectTransform>().anchorMax = childs[i].GetComponent<RectTransform>().anchorMax;
-                debugLine.GetComponent<RectTransform>().anchorMin = childs[i].GetComponent<RectTransform>().anchorMin;
-                debugLine.GetComponent<RectTransform>().pivot = childs[i].GetComponent<RectTransform>().pivot;
+                Transform hintLine = Instantiate(lineRendererPrefab, transform);
+                hintLine.GetComponent<RectTransform>().anchorMax = childs[i].GetComponent<RectTransform>().anchorMax;
+                hintLine.GetComponent<RectTransform>().anchorMin = childs[i].GetComponent<RectTransform>().anchorMin;
+                hintLine.GetComponent<RectTransform>().pivot = childs[i].GetComponent<RectTransform>().pivot;
                 // z - 20 puts the line in front of the hint panel.
-                debugLine.position = new Vector3(childs[i].position.x, childs[i].position.y, transform.position.z - 20);
-                LineRenderer lineRenderer = debugLine.GetComponent<LineRenderer>();
+                hintLine.position = new Vector3(childs[i].position.x, childs[i].position.y, transform.position.z - 20);
+                LineRenderer lineRenderer = hintLine.GetComponent<LineRenderer>();
                 // Takes the source's sibling index so the order between children stays the same.
-                debugLine.SetSiblingIndex(childs[i].GetSiblingIndex());
+                hintLine.SetSiblingIndex(childs[i].GetSiblingIndex());
 
                 lineRenderer.numPositions = edge_collider.pointCount;
                 for (int j = 0; j < lineRenderer.numPositions; j++)
@@ -80,8 +80,8 @@ public class LevelHintController : MonoBehaviour
                 // Destroys the whole source GameObject, not only the collider; the rendered copy
                 // replaces it in childs.
                 Destroy(edge_collider.gameObject);
-                childs[i] = debugLine;
-                debugLine.localScale = new Vector3(1, 1, 1);
+                childs[i] = hintLine;
+                hintLine.localScale = new Vector3(1, 1, 1);
             }
         }
 
